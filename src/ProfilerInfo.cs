@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class ProfilerInfo : MonoBehaviour {
+	
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	
+	
+	void OnGUI()
+	{
+	}
+	
+}  

@@ -1,0 +1,40 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Shows the death warning sprite, then hides it again after a timer.
+/// </summary>
+public class UIDeadManager : MonoBehaviour {
+	public static UIDeadManager Instance;
+	public UISprite deadingSprite;
+	private bool showFag = false;
+	private float showTime = 1.0f;
+	// Use this for initialization
+    public void Awake ()
+	{
+		Instance = this;
+		deadingSprite.gameObject.SetActive(false);
+
+	}
+	public void ShowDeadWarring()
+	{
+		showFag = true;
+		showTime = 5f;
+		deadingSprite.gameObject.SetActive(true);
+		// Stopping by name before starting restarts the 5 second countdown on repeated calls. An
+		// earlier timer therefore cannot hide a newer warning.
+		StopCoroutine("ShowDeadSprite");
+		StartCoroutine("ShowDeadSprite", showTime);
+	}
+	IEnumerator ShowDeadSprite( float _showtiem)
+	{
+		yield return new WaitForSeconds(_showtiem);
+		HideDeadWarring();
+	}
+	public void HideDeadWarring()
+	{				
+		showFag =  false;
+		showTime = 0f;
+		deadingSprite.gameObject.SetActive(false);
+	}
+}
