@@ -156,7 +156,7 @@ public class BossDataManager
                 modNums = 2;
             }
 
-            InventoryManager.TransactionType trnaType = modNums == 1 ? InventoryManager.TransactionType.Boss : InventoryManager.TransactionType.Crown;
+            InventoryManager.TransactionType trnaType = modNums == 1 ? InventoryManager.TransactionType.EarnedBossLevel : InventoryManager.TransactionType.BossDoubleDrop;
 
             for (int i = 0, count = bossDropItem.Count; i < count; i++)
             {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Boomlagoon.JSON;
 using UnityEngine;
 
 /// <summary>

@@ -4,6 +4,15 @@ public class DataEyeIns : MonoBehaviour
 {
     public static DataEyeIns Instance;
 
+    /// <summary>
+    /// The enums' analytics names are read once, before the first event can be logged.
+    /// </summary>
+    static DataEyeIns()
+    {
+        ComsumableAttHelper.InitData();
+        TransactionAttHelper.InitData();
+    }
+
     private void Awake()
     {
         DontDestroyOnLoad(this);

@@ -310,7 +310,7 @@ public class InventoryManager : MonoBehaviour
 		// kept, not refilled.
 		if(!KeychainPrefs.HasKey(ComsumableType.Tili.ToString()))
 		{
-			AddItemCount(ComsumableType.Tili, MYTCGameParameters.MaxTiLi, true, TransactionType.FirstLogin);
+			AddItemCount(ComsumableType.Tili, SYNONIAGameParameters.MaxTiLi, true, TransactionType.FirstLogin);
 		}
 
         // Must run after StoreManager has its product list; without a StoreManager nothing is

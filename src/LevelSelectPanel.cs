@@ -322,10 +322,11 @@ public class LevelSelectPanel : MonoBehaviour {
 			// Recomputed from the absolute deadline each frame, so frame timing adds no drift.
 			remainTime = this.m_next - ConvertDateTimeInt(System.DateTime.Now);
 			
-			// Grants one point per elapsed interval while this screen is open. lastTime is saved
-			// unchanged here.
+			// Grants one point per elapsed interval while this screen is open, and saves the time of
+			// the grant so the next Awake counts from it.
 			if( remainTime <= 0)
 			{
+				lastTime = ConvertDateTimeInt(System.DateTime.Now);
 				remainTime = second * SYNONIAGameParameters.RecoverTiLiTime;
 				int t = InventoryManager.instance.AddItemCount( InventoryManager.ComsumableType.Tili, 1, InventoryManager.TransactionType.None );
 				

@@ -159,7 +159,7 @@ public class QualitySet : MonoBehaviour {
         if(currentQuality == QualityVal.High)
         {
             SetQualityToLow();
-			Dialog.Instance.ShowOk("Graphics Quality", "Low settings activated!", String.Empty);
+			Dialog.Instance.ShowOk("Graphics Quality", "Low settings activated!", String.Empty, null);
 			
         }
         else if (currentQuality == QualityVal.Low)

@@ -1,0 +1,6 @@
+public enum ChapterLevelStatus
+{
+    Start,
+    Success,
+    Fail
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Told the new count whenever the consumable it is registered for changes.
+/// </summary>
+public abstract class InventoryListener : MonoBehaviour
+{
+    public virtual void UpdateInventory(int count)
+    {
+    }
+}

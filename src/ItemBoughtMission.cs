@@ -1,0 +1,8 @@
+public class ItemBoughtMission
+{
+    public struct ItemBought
+    {
+        public InventoryManager.ComsumableType Type;
+        public int Amount;
+    }
+}

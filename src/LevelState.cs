@@ -1,0 +1,6 @@
+public enum LevelState
+{
+    Lock,
+    Open,
+    Success
+}

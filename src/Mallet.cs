@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class Mallet : MonoBehaviour
+{
+    public enum MalletType
+    {
+        Normal,
+        Big
+    }
+}

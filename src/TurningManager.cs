@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// How the road bends now: type (0 straight, 1 turn, 2 and 3 hill, above 3 both), its strength
+/// cStr, and the action it stands for.
+/// </summary>
+public class TurningManager : MonoBehaviour
+{
+    public enum CurrentAction
+    {
+        None,
+        Turn,
+        Hill,
+        TurnAndHill
+    }
+
+    public static int type;
+    public static float cStr;
+    public static CurrentAction action = CurrentAction.None;
+}

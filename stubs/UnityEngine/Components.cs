@@ -1,0 +1,165 @@
+// Stand-in for the Unity engine (UnityEngine): the built-in components the game's scripts use. Drawing,
+// physics and audio output are the engine's work; these keep the state the scripts set and read.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        public Material sharedMaterial = new Material();
+        public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
+        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    public class MeshFilter : Component
+    {
+        public Mesh sharedMesh;
+        public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
+    }
+
+    /// <summary>Projects as an orthographic camera of the given size centred on its transform.</summary>
+    public class Camera : Behaviour
+    {
+        public float orthographicSize = 1f;
+        public float aspect = 1.5f;
+        public int cullingMask = -1;
+
+        public static Camera main
+        {
+            get
+            {
+                return GameObject.all.Where(g => g.activeInHierarchy && g.tag == "MainCamera")
+                    .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
+            }
+        }
+
+        public Vector3 WorldToViewportPoint(Vector3 position)
+        {
+            Vector3 p = transform.InverseTransformPoint(position);
+            return new Vector3(p.x / (2 * orthographicSize * aspect) + 0.5f, p.y / (2 * orthographicSize) + 0.5f, p.z);
+        }
+
+        public Vector3 ViewportToWorldPoint(Vector3 position)
+        {
+            return transform.TransformPoint(new Vector3((position.x - 0.5f) * 2 * orthographicSize * aspect, (position.y - 0.5f) * 2 * orthographicSize, position.z));
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            Vector3 v = WorldToViewportPoint(position);
+            return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
+        }
+
+        public Matrix4x4 cameraToWorldMatrix { get { return transform.localToWorldMatrix; } }
+        public Matrix4x4 worldToCameraMatrix { get { return Matrix4x4.TRS(-transform.position, Quaternion.Inverse(transform.rotation), Vector3.one); } }
+    }
+
+    public class Collider : Component
+    {
+        public bool enabled = true;
+    }
+
+    public class BoxCollider : Collider { }
+
+    public class Collision
+    {
+        public Collider collider;
+    }
+
+    public enum ForceMode
+    {
+        Force,
+        Acceleration,
+        Impulse,
+        VelocityChange
+    }
+
+    /// <summary>Keeps the velocities that forces give it; the physics step is the engine's.</summary>
+    public class Rigidbody : Component
+    {
+        public bool isKinematic;
+        public float mass = 1f;
+        public Vector3 velocity;
+        public Vector3 angularVelocity;
+
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        {
+            if (!isKinematic) velocity += mode == ForceMode.Impulse ? force / mass : force * Time.fixedDeltaTime / mass;
+        }
+
+        public void AddTorque(Vector3 torque)
+        {
+            if (!isKinematic) angularVelocity += torque * Time.fixedDeltaTime / mass;
+        }
+    }
+
+    [RequireComponent(typeof(Renderer))]
+    public class ParticleSystem : Component
+    {
+        public float startSize = 1f;
+        public float duration = 1f;
+        public bool loop;
+        public bool isPlaying { get; private set; }
+        public int particleCount { get; private set; }
+
+        public void Play() { isPlaying = true; particleCount = 1; }
+        public void Stop() { isPlaying = false; }
+        public void Clear() { particleCount = 0; }
+    }
+
+    public class AnimationClip : Object
+    {
+        public float length = 1f;
+    }
+
+    public class AnimationState
+    {
+        public string name;
+        public float speed = 1f;
+        public AnimationClip clip;
+    }
+
+    public class Animation : Behaviour
+    {
+        public AnimationClip clip;
+        private readonly List<AnimationState> states = new List<AnimationState>();
+
+        public AnimationState this[string name] { get { return states.FirstOrDefault(s => s.name == name); } }
+
+        public void AddClip(AnimationClip clip, string newName)
+        {
+            states.Add(new AnimationState { name = newName, clip = clip });
+        }
+
+        public bool Play() { return clip != null; }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f;
+        public float pitch = 1f;
+        public bool loop;
+        public bool mute;
+        private bool playing;
+        private bool paused;
+
+        public bool isPlaying { get { return playing && !paused; } }
+        public AudioClip lastOneShot { get; private set; }
+
+        public void Play() { playing = true; paused = false; }
+        public void Stop() { playing = false; paused = false; }
+        public void Pause() { paused = true; }
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { lastOneShot = clip; }
+    }
+
+    public struct RaycastHit
+    {
+        public Vector3 point;
+        public Collider collider;
+    }
+}
