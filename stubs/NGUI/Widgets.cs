@@ -102,6 +102,29 @@ public class UIEventListener : MonoBehaviour
     }
 }
 
+/// <summary>On a click, sends functionName to the target (its own object when none), passing the
+/// clicked object.</summary>
+public class UIButtonMessage : MonoBehaviour
+{
+    public GameObject target;
+    public string functionName;
+
+    void OnClick()
+    {
+        (target != null ? target : gameObject).SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
+    }
+}
+
+/// <summary>On a click, centres the scrolled panel on this object.</summary>
+public class UICenterOnClick : MonoBehaviour
+{
+    void OnClick()
+    {
+        UICenterOnChild center = NGUITools.FindInParents<UICenterOnChild>(gameObject);
+        if (center != null) center.CenterOn(transform);
+    }
+}
+
 /// <summary>Lays out its active children by name, one cell apart along x, when repositionNow is set.</summary>
 public class UIGrid : MonoBehaviour
 {

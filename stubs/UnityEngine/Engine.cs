@@ -24,7 +24,16 @@ namespace UnityEngine
         /// <summary>Seconds of real time that one frame of Step takes.</summary>
         public const float FrameTime = 1f / 30f;
 
+        /// <summary>Exceptions thrown by scripts; as in Unity they are logged and the game goes on.</summary>
+        public static readonly List<Exception> Exceptions = new List<Exception>();
+
         public static bool QuitRequested { get; internal set; }
+
+        internal static void Report(Exception e)
+        {
+            Exceptions.Add(e);
+            Debug.LogError(e);
+        }
         public static string LoadedScene { get; private set; }
 
         public static void RegisterScene(string sceneName, Action builder)
@@ -66,7 +75,11 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             Time.realtimeSinceStartup += realDelta;
 
-            foreach (Action a in Drain(nextFrame)) a();
+            foreach (Action a in Drain(nextFrame))
+            {
+                try { a(); }
+                catch (Exception e) { Report(e); }
+            }
             MonoBehaviour[] snapshot = behaviours.ToArray();
             foreach (MonoBehaviour mb in snapshot)
                 if (mb.live && !mb.started && !mb.destroyed)
@@ -81,7 +94,8 @@ namespace UnityEngine
             foreach (var item in scheduled.Where(s => s.Key <= Time.time).ToList())
             {
                 scheduled.Remove(item);
-                item.Value();
+                try { item.Value(); }
+                catch (Exception e) { Report(e); }
             }
             foreach (Coroutine co in coroutines.ToArray())
                 if (co.Ready(false)) co.MoveNext();
@@ -216,9 +230,17 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-                throw;
+                Report(e.InnerException);
+                return null;
             }
+        }
+
+        /// <summary>The application ends: OnApplicationQuit is sent and PlayerPrefs are saved, as Unity does.</summary>
+        public static void Shutdown()
+        {
+            foreach (GameObject go in GameObject.all.ToArray())
+                if (go.activeInHierarchy) go.SendMessage("OnApplicationQuit", null, SendMessageOptions.DontRequireReceiver);
+            PlayerPrefs.Save();
         }
 
         /// <summary>Destroys every object and resets the clock, prefs stay; for a fresh start in one process.</summary>
@@ -231,6 +253,7 @@ namespace UnityEngine
             nextFrame.Clear();
             pendingLoad = null;
             QuitRequested = false;
+            Exceptions.Clear();
             Time.timeScale = 1f;
             Input.Clear();
         }
@@ -387,7 +410,18 @@ namespace UnityEngine
             while (!finished)
             {
                 IEnumerator top = stack.Peek();
-                if (!top.MoveNext())
+                bool more;
+                try
+                {
+                    more = top.MoveNext();
+                }
+                catch (Exception e)
+                {
+                    Engine.Report(e);
+                    Stop();
+                    return;
+                }
+                if (!more)
                 {
                     stack.Pop();
                     if (stack.Count == 0) { Stop(); return; }
