@@ -1,7 +1,8 @@
 // The host's part: does what Unity does for this game. It loads the first scene, steps frames on
 // the stand-in clock, sends OnApplicationPause(false) at start as a phone does, and reads commands:
 //   click NAME          the OnClick message to the active object of that name (or path a/b)
-//   send NAME MESSAGE   a message to an object, as an animation event does
+//   send NAME MESSAGE [ARG]  a message to an object, as an animation event does; ARG is a number,
+//                       true/false or text
 //   wait SECONDS        lets the game run
 //   show                prints the active labels' texts and sprites' names
 //   quit                leaves the game
@@ -37,11 +38,11 @@ public static class Host
         return Send(path, "OnClick");
     }
 
-    public static bool Send(string path, string message)
+    public static bool Send(string path, string message, object arg = null)
     {
         GameObject go = Find(path);
         if (go == null) return false;
-        go.SendMessage(message, null, SendMessageOptions.DontRequireReceiver);
+        go.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
         Engine.Frame();
         return true;
     }
@@ -58,6 +59,17 @@ public static class Host
         return lines;
     }
 
+    private static object Argument(string word)
+    {
+        int i;
+        float f;
+        bool b;
+        if (int.TryParse(word, out i)) return i;
+        if (float.TryParse(word, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out f)) return f;
+        if (bool.TryParse(word, out b)) return b;
+        return word;
+    }
+
     private static string PathOf(Transform t)
     {
         return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
@@ -69,7 +81,7 @@ public static class Host
         string line;
         while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
         {
-            string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            string[] words = line.Trim().Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) continue;
             switch (words[0])
             {
@@ -77,7 +89,7 @@ public static class Host
                     if (words.Length < 2 || !Click(words[1])) Console.WriteLine("no active object " + (words.Length < 2 ? "" : words[1]));
                     break;
                 case "send":
-                    if (words.Length < 3 || !Send(words[1], words[2])) Console.WriteLine("no active object " + (words.Length < 2 ? "" : words[1]));
+                    if (words.Length < 3 || !Send(words[1], words[2], words.Length > 3 ? Argument(words[3]) : null)) Console.WriteLine("no active object " + (words.Length < 2 ? "" : words[1]));
                     break;
                 case "wait":
                     float seconds;

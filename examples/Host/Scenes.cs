@@ -190,7 +190,9 @@ public static class Scenes
             day.itemIcon = Sprite("DayIcon", day.gameObject);
             day.itemNums_label = Label("DayNums", day.gameObject);
             day.TickObj = Obj("Tick", day.gameObject, false);
+            Sprite("TickSprite", day.TickObj, "tick");
             day.TickObj.AddComponent<TweenScale>().enabled = false;
+            loginPanel.taskDay.Add(day);
         }
         Button("btnLoginClose", loginPanel.UILoginTaskObject, () => loginPanel.CloseThisPanel());
         loginPanel.SigeInstance = Comp<SigeAnimationPanel>("SigeAnimation", login);
