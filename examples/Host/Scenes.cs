@@ -177,9 +177,7 @@ public static class Scenes
         Button("btnSkins", ui, () => skinPanel.ShowThisPanel());
         Button("btnSkinClose", skins, () => skinPanel.HiddenThis());
 
-        GameObject noMoney = Obj("NoMoneyPanel", null, false);
-        noMoney.AddComponent<UINoMoneyPanel>().textDeslab = Label("lblNoMoney", noMoney);
-        Toggle("btnNoMoneyClose", noMoney, noMoney, false);
+        NoMoneyPanel();
 
         GameObject login = Obj("LoginTaskPanel");
         UILoginTaskPanel loginPanel = login.AddComponent<UILoginTaskPanel>();
@@ -198,6 +196,13 @@ public static class Scenes
         loginPanel.SigeInstance = Comp<SigeAnimationPanel>("SigeAnimation", login);
         Label("lblSigeAnimation", loginPanel.SigeInstance.gameObject, "欢迎！点击继续");
         Finish();
+    }
+
+    static void NoMoneyPanel()
+    {
+        GameObject noMoney = Obj("NoMoneyPanel", null, false);
+        noMoney.AddComponent<UINoMoneyPanel>().textDeslab = Label("lblNoMoney", noMoney);
+        Toggle("btnNoMoneyClose", noMoney, noMoney, false);
     }
 
     static ShopItem ShopRow(string name, InventoryManager.ComsumableType type, int num, int cost, CostType costType, int proId)
@@ -324,6 +329,7 @@ public static class Scenes
         }
         upgrades.AddComponent<GrenadeUpgradeManager>();
 
+        NoMoneyPanel();
         Hud hud = HudObjects();
         WeaponButtons(hud);
         RoundPanels(controller);
