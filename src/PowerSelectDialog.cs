@@ -7,8 +7,12 @@ public class PowerSelectDialog : MonoBehaviour
 {
     public static PowerSelectDialog Instance;
 
+    /// <summary>
+    /// Starts hidden; it is shown when the player chooses.
+    /// </summary>
     void Awake()
     {
         Instance = this;
+        gameObject.SetActive(false);
     }
 }

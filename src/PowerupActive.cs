@@ -11,9 +11,13 @@ public class PowerupActive : MonoBehaviour
 
     public InventoryManager.ComsumableType type;
 
+    /// <summary>
+    /// Registers, and shows only while the player holds one.
+    /// </summary>
     void Awake()
     {
         buttons.Add(this);
+        ActivateButton(type);
     }
 
     void OnDestroy()

@@ -9,9 +9,13 @@ public class WeaponSelectDialog : MonoBehaviour
 
     public GameObject dragHint;
 
+    /// <summary>
+    /// Starts hidden; it is shown when the player chooses.
+    /// </summary>
     void Awake()
     {
         Instance = this;
+        gameObject.SetActive(false);
     }
 
     public void TutorialDrag()

@@ -408,8 +408,8 @@ public static class Scenes
         buttons.Add(Weapon<OilBarrelButtonAction>("btnWeaponOil", bar, GrenadeManager.GrenadeType.OilBarrel, InventoryManager.ComsumableType.OilBarrel, buyPanel));
         buttons.Add(Weapon<FlameBaleButtonAction>("btnWeaponFlameBale", bar, GrenadeManager.GrenadeType.FlameBale, InventoryManager.ComsumableType.FlameBale, buyPanel));
         Comp<PowerupManager>("PowerupManager", bar).weaponButtons = buttons.ToArray();
-        Comp<PowerupActive>("PowerupNukes", bar, false).type = InventoryManager.ComsumableType.Nukes;
-        Comp<PowerupActive>("PowerupRepairKits", bar, false).type = InventoryManager.ComsumableType.RepairKits;
+        Comp<PowerupActive>("PowerupNukes", bar).type = InventoryManager.ComsumableType.Nukes;
+        Comp<PowerupActive>("PowerupRepairKits", bar).type = InventoryManager.ComsumableType.RepairKits;
         WeaponButtonNew bombs = Comp<WeaponButtonNew>("WeaponNewBombs", bar);
         bombs.grenadeType = GrenadeManager.GrenadeType.Bombs;
         bombs.consumableType = InventoryManager.ComsumableType.Bombs;
@@ -492,9 +492,9 @@ public static class Scenes
         Sprite("Background", tut.Step1Obj, "tutorial_bg");
         tut.Step2Obj = Obj("TutorialStep2", tutorial, false);
         tut.Step3Obj = Obj("TutorialStep3", tutorial, false);
-        GameObject select = Obj("WeaponSelectDialog", null, false);
+        GameObject select = Obj("WeaponSelectDialog");
         select.AddComponent<WeaponSelectDialog>().dragHint = Obj("DragHint", select, false);
-        Obj("PowerSelectDialog", null, false).AddComponent<PowerSelectDialog>();
+        Obj("PowerSelectDialog").AddComponent<PowerSelectDialog>();
 
         MakeDialog<Dialog>("Dialog").isGenericDialog = true;
         WeaponLevelDialog weapon = MakeDialog<WeaponLevelDialog>("WeaponLevelDialog");
