@@ -18,6 +18,17 @@ public class CoinManager : MonoBehaviour
         instance = this;
     }
 
+    /// <summary>
+    /// The pooled items wait, hidden, until they are spawned.
+    /// </summary>
+    void Start()
+    {
+        foreach (GameDropItem item in GetComponentsInChildren<GameDropItem>())
+        {
+            item.Inactivate();
+        }
+    }
+
     public void CollectDropItem(GameDropItem item)
     {
         if (item.key == DropItemType.Ruby)

@@ -236,6 +236,7 @@ public static class Scenes
         GameObject post = Obj("PostEffects");
         PostEffectManager effects = post.AddComponent<PostEffectManager>();
         effects.DofObject = Obj("DofCamera", post);
+        effects.DofObject.AddComponent<Camera>();
         effects.DefaultCam = mainCamera;
         effects.shaderMatrix = matrix;
 
@@ -268,7 +269,7 @@ public static class Scenes
         OilBarrel oil = Comp<OilBarrel>("OilBarrelWeapon", gc);
         oil.slick = Obj("Slick", oil.gameObject, false);
         CoinManager coins = Comp<CoinManager>("CoinManager", gc);
-        GameDropItem drop = Comp<GameDropItem>("DropCoin", coins.gameObject, false);
+        GameDropItem drop = Comp<GameDropItem>("DropCoin", coins.gameObject);
         drop.gameObject.AddComponent<Rigidbody>().isKinematic = true;
         drop.gameObject.AddComponent<BoxCollider>();
         drop.mainObjRenderer = drop.gameObject.AddComponent<Renderer>();

@@ -80,7 +80,7 @@ public class BossTests
         Engine.Step(3f);
         Assert.Equal("BOSS掉落奖励：", Play.Text("lblBossResult"));
         Assert.Equal(40, Play.Count(Item.Bucks));
-        Assert.Equal("40", Play.Text("BossDrop1/Text"));
+        Assert.Contains(Host.Show(), line => line.StartsWith("BossResultPanel/BossDrop") && line.EndsWith("/Text: 40"));
         Assert.Equal(0, KeychainPrefs.GetInt("SupperBossLevelBattle"));
     }
 

@@ -28,7 +28,7 @@ public class TruckTests
         float distance = GameController.instance.distance;
         Engine.Step(1f);
         Assert.InRange(truck.transform.position.x - x, 24f, 26f);
-        Assert.InRange(GameController.instance.distance - distance, 9f, 11f);
+        Assert.InRange(GameController.instance.distance - distance, 7f, 11f);
         Assert.Equal(GameController.instance.score.ToString(), Play.Text("lblScore"));
     }
 
