@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A dialog over the game: shown by activating its object, optionally pausing the game until it
-/// is dismissed.
+/// A dialog over the game: shown by activating its parts, optionally pausing the game until it is
+/// dismissed. Its own object stays active, so a request queued on it keeps running.
 /// </summary>
 public class MenuModalDialog : MonoBehaviour
 {
@@ -16,13 +16,13 @@ public class MenuModalDialog : MonoBehaviour
     /// </summary>
     protected virtual void Awake()
     {
-        gameObject.SetActive(false);
+        NGUITools.SetActiveChildren(gameObject, false);
     }
 
     public void Show(bool pause)
     {
         showing = true;
-        gameObject.SetActive(true);
+        NGUITools.SetActiveChildren(gameObject, true);
         if (pause)
         {
             pausedGame = true;
@@ -38,7 +38,7 @@ public class MenuModalDialog : MonoBehaviour
     public void Dismiss()
     {
         showing = false;
-        gameObject.SetActive(false);
+        NGUITools.SetActiveChildren(gameObject, false);
         if (pausedGame)
         {
             pausedGame = false;

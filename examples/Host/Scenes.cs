@@ -126,7 +126,7 @@ public static class Scenes
         Button("btnMusic", settings, () => setting.MusicClick());
         Button("btnSound", settings, () => setting.SoundClick());
         Button("btnQuit", settings, () => setting.QuitClick());
-        Comp<GameBGManager>("GameBGManager", settings).bgSource = Comp<AudioSource>("BGMusic", settings);
+        Comp<GameBGManager>("GameBGManager", settings).bgSource = SoundManager.instance.musicSource;
 
         GameObject gifts = Obj("GiftShop", null, false);
         UIGiftShop giftShop = gifts.AddComponent<UIGiftShop>();
@@ -549,7 +549,28 @@ public static class Scenes
         ToggleMusic sounds = Comp<ToggleMusic>("btnToggleSounds", menuObj);
         sounds.myType = ToggleMusic.ToggleType.Sounds;
         sounds.slash = Sprite("Slash", sounds.gameObject, "slash");
+        Obj("Decoration", quality).AddComponent<Renderer>().gameObject.AddComponent<RemoveForLowQty>();
         Obj("btnResetCoins", menuObj).AddComponent<ResetCoinsButton>();
+
+        GameObject dev = Obj("SettingsManager");
+        SettingsManager devSettings = dev.AddComponent<SettingsManager>();
+        devSettings.settingsPanel = Comp<UIPanel>("DevLabels", dev);
+        devSettings.labelPrefab = ((GameObject)Resources.Load("Prefabs/DevLabel", typeof(GameObject))).GetComponent<UILabel>();
+        devSettings.settingsPanelTween = Comp<TweenPosition>("DevPanel", dev);
+        devSettings.settingsPanelTween.enabled = false;
+        devSettings.settingsPanelTween.from = new Vector3(0f, -640f, 0f);
+        foreach (string name in new[] { "DevTruckSpeed", "DevEnemyCount" })
+        {
+            SliderWidget slider = Comp<SliderWidget>(name, devSettings.settingsPanelTween.gameObject);
+            slider.settingName = name;
+            slider.useFloats = name == "DevTruckSpeed";
+            slider.maxValue = name == "DevTruckSpeed" ? 50f : 20f;
+            slider.defaultValue = name == "DevTruckSpeed" ? 25f : 10f;
+            slider.slider = slider.gameObject.AddComponent<UISlider>();
+        }
+        Button("btnDevSettings", menuObj, () => devSettings.SettingsClicked());
+        Button("btnDevApply", devSettings.settingsPanelTween.gameObject, () => devSettings.ApplySettings());
+        Button("btnDevReset", devSettings.settingsPanelTween.gameObject, () => devSettings.ResetSettings());
         Obj("btnResetUpgrades", menuObj).AddComponent<ResetUpgradesButton>();
     }
 
@@ -578,6 +599,11 @@ public static class Scenes
         }
         item.thisBuyBtn = Message("btnBuyGift", gift, gift, "ItemClick").AddComponent<UIButton>();
         Resources.AddAsset("Prefabs/GiftItem", gift);
+
+        GameObject devLabel = new GameObject("DevLabel");
+        devLabel.SetActive(false);
+        devLabel.AddComponent<UILabel>();
+        Resources.AddAsset("Prefabs/DevLabel", devLabel);
 
         foreach (LevelSceneType map in System.Enum.GetValues(typeof(LevelSceneType)))
         {

@@ -6,9 +6,13 @@ using Weapon = GrenadeManager.GrenadeType;
 /// <summary>The round scene, reached from level select as a player does.</summary>
 public static class Round
 {
-    public static Truck Start(int coins = 0)
+    public static Truck Start(int coins = 0, bool fresh = true)
     {
-        Play.StartGame();
+        if (fresh)
+        {
+            Play.Fresh();
+        }
+        Host.Start();
         KeychainPrefs.SetInt("GaveStartCoins", 1);
         KeychainPrefs.SetInt("Coins", coins);
         Play.Click("Level_0_0");
