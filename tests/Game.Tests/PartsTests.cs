@@ -203,20 +203,10 @@ public class DebugToolTests
         Play.Fresh();
         new GameObject("Rock").AddComponent<MeshFilter>().name = "Rock";
         new GameObject("Profiler").AddComponent<MemoryProfiler>();
-        StringWriter log = new StringWriter();
-        TextWriter error = Console.Error;
-        Console.SetError(log);
-        try
-        {
-            Input.SetKey(KeyCode.M, true);
-            Engine.Step(1.1f);
-        }
-        finally
-        {
-            Console.SetError(error);
-            Input.SetKey(KeyCode.M, false);
-        }
-        Assert.Contains("Meshes found: 1", log.ToString());
+        Input.SetKey(KeyCode.M, true);
+        string log = Play.Log(() => Engine.Step(1.1f));
+        Input.SetKey(KeyCode.M, false);
+        Assert.Contains("Meshes found: 1", log);
     }
 
     [Fact]
@@ -224,8 +214,7 @@ public class DebugToolTests
     {
         using (FileServer server = new FileServer(18766))
         {
-            Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
-            try
+            Play.Online(server.Url, () =>
             {
                 Play.Fresh();
                 GameObject go = new GameObject("Device");
@@ -236,11 +225,7 @@ public class DebugToolTests
                 go.SetActive(true);
                 Engine.Step(0.2f);
                 Assert.Equal("v1.1.0", go.GetComponent<UILabel>().text);
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
-            }
+            });
             string sent = File.ReadAllText(Path.Combine(server.UploadFolder, SystemInfo.deviceUniqueIdentifier + ".txt"));
             Assert.StartsWith("VRAM256FillRate-1CPUCount", sent);
         }

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -41,5 +42,50 @@ public static class Play
     public static int Count(InventoryManager.ComsumableType type)
     {
         return InventoryManager.GetConsumableCount(type);
+    }
+
+    /// <summary>Runs the action while the billing side answers paid, as only a test may make it.</summary>
+    public static void Paid(Action action)
+    {
+        AndroidJavaObject.PaymentAnswer = "ok";
+        try
+        {
+            action();
+        }
+        finally
+        {
+            AndroidJavaObject.PaymentAnswer = "fail";
+        }
+    }
+
+    /// <summary>Runs the action with the game pointed at a server address.</summary>
+    public static void Online(string url, Action action)
+    {
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", url);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+        }
+    }
+
+    /// <summary>What the game logged while the action ran.</summary>
+    public static string Log(Action action)
+    {
+        StringWriter log = new StringWriter();
+        TextWriter error = Console.Error;
+        Console.SetError(log);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetError(error);
+        }
+        return log.ToString();
     }
 }

@@ -199,15 +199,7 @@ public class RemoteSettingsTests
     {
         using (FileServer server = new FileServer(18765))
         {
-            Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
-            try
-            {
-                Play.StartGame();
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
-            }
+            Play.Online(server.Url, Play.StartGame);
         }
         Assert.Equal(30f, (float)GameParameters.truckSpeed);
         Assert.Equal(2, PlayerPrefs.GetInt("FileVersionsFetchSettings"));
@@ -233,15 +225,7 @@ public class RemoteSettingsTests
     {
         Play.Fresh();
         Settings.Cache("{\"truckSpeed\":40,\"FileVersions\":{\"FetchSettings\":5}}");
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:1/");
-        try
-        {
-            Host.Start();
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
-        }
+        Play.Online("http://127.0.0.1:1/", Host.Start);
         Assert.Equal(40f, (float)GameParameters.truckSpeed);
         Assert.Equal(0, (int)GameParameters.coinStartValue);
         Assert.Equal(-1, PlayerPrefs.GetInt("FileVersionsFetchSettings", -1));
@@ -275,20 +259,13 @@ public class AnalyticsTests
     {
         Play.StartGame();
         CoinsStatTracker tracker = new GameObject("CoinsStats").AddComponent<CoinsStatTracker>();
-        StringWriter log = new StringWriter();
-        TextWriter error = Console.Error;
-        Console.SetError(log);
-        try
+        string log = Play.Log(() =>
         {
             tracker.StartTracking();
             tracker.AddCoins(470);
             Engine.Frame(300f);
             tracker.SendMessage("OnApplicationPause", true);
-        }
-        finally
-        {
-            Console.SetError(error);
-        }
-        Assert.Contains("CoinsPerMinuteReport CoinsPerMinute=90-99", log.ToString());
+        });
+        Assert.Contains("CoinsPerMinuteReport CoinsPerMinute=90-99", log);
     }
 }

@@ -38,15 +38,7 @@ public class ShopTests
         Assert.Equal("购买失败!", Play.Text("CommonMessage"));
         Assert.Equal(0, Play.Count(Item.Bucks));
         Assert.Null(Host.Find("PayWaitBg"));
-        AndroidJavaObject.PaymentAnswer = "ok";
-        try
-        {
-            Play.Click("btnBuyZuanShi100");
-        }
-        finally
-        {
-            AndroidJavaObject.PaymentAnswer = "fail";
-        }
+        Play.Paid(() => Play.Click("btnBuyZuanShi100"));
         Assert.Equal(100, Play.Count(Item.Bucks));
         Assert.Equal("购买成功!", Play.Text("CommonMessage"));
         Assert.Contains("payment|test001|-|10|CNY|cmgame", DCAgent.events);
@@ -57,18 +49,13 @@ public class ShopTests
     {
         Play.StartGame();
         int granted = 0;
-        AndroidJavaObject.PaymentAnswer = "ok";
-        try
+        Play.Paid(() =>
         {
             PaymentHelper.Instance.PayPostFunc(505, () => granted += 1);
             Assert.NotNull(Host.Find("PayWaitBg"));
             PaymentHelper.Instance.PayPostFunc(506, () => granted += 10);
             Engine.Frame();
-        }
-        finally
-        {
-            AndroidJavaObject.PaymentAnswer = "fail";
-        }
+        });
         Assert.Equal(1, granted);
         Assert.Null(Host.Find("PayWaitBg"));
     }
@@ -85,15 +72,7 @@ public class ShopTests
         Assert.Equal("10", Play.Text("0gift_1/Item2/Label"));
         Assert.Null(Host.Find("1gift_2/Item2"));
         int tnts = Play.Count(Item.TNTs);
-        AndroidJavaObject.PaymentAnswer = "ok";
-        try
-        {
-            Play.Click("0gift_1/btnBuyGift");
-        }
-        finally
-        {
-            AndroidJavaObject.PaymentAnswer = "fail";
-        }
+        Play.Paid(() => Play.Click("0gift_1/btnBuyGift"));
         Engine.Frame();
         Assert.Equal(tnts + 10, Play.Count(Item.TNTs));
         Assert.Equal(2, Play.Count(Item.RepairKits));
