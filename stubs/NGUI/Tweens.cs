@@ -29,8 +29,6 @@ public abstract class UITweener : MonoBehaviour
     private int direction = 1;
     private float startAt = -1f;
 
-    public float tweenFactor { get { return factor; } }
-
     public void Play(bool forward)
     {
         direction = forward ? 1 : -1;

@@ -37,7 +37,6 @@ public class UITexture : UIWidget
 
 public class UIPanel : MonoBehaviour
 {
-    public float alpha = 1f;
 }
 
 public class UISlider : MonoBehaviour

@@ -135,7 +135,6 @@ namespace UnityEngine
             states.Add(new AnimationState { name = newName, clip = clip });
         }
 
-        public bool Play() { return clip != null; }
     }
 
     public class AudioSource : Behaviour

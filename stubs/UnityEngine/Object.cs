@@ -63,11 +63,6 @@ namespace UnityEngine
             if (obj) Engine.Schedule(Time.time + t, () => Destroy(obj));
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            Engine.DestroyNow(obj);
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -88,18 +83,6 @@ namespace UnityEngine
             return clone;
         }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            Object clone = Instantiate(original);
-            Transform t = (clone as GameObject)?.transform ?? (clone as Component)?.transform;
-            if (t != null)
-            {
-                t.position = position;
-                t.rotation = rotation;
-            }
-            return clone;
-        }
-
         public static Object[] FindObjectsOfType(Type type)
         {
             if (type == typeof(GameObject))
@@ -108,10 +91,6 @@ namespace UnityEngine
                 .SelectMany(g => g.components).Where(type.IsInstanceOfType).ToArray();
         }
 
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            return FindObjectsOfType(typeof(T)).FirstOrDefault() as T;
-        }
     }
 
     public sealed class GameObject : Object
@@ -438,10 +417,6 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject
-        {
-            return (T)Activator.CreateInstance(typeof(T), true);
-        }
     }
 
     public enum SendMessageOptions

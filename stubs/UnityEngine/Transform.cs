@@ -85,8 +85,6 @@ namespace UnityEngine
             set { localRotation = Quaternion.Euler(value); }
         }
 
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
-
         public Vector3 TransformPoint(Vector3 point)
         {
             Vector3 p = localPosition + localRotation * Vector3.Scale(localScale, point);
@@ -119,9 +117,5 @@ namespace UnityEngine
             localRotation = localRotation * Quaternion.Euler(eulerAngles);
         }
 
-        public void Translate(Vector3 translation)
-        {
-            localPosition += localRotation * translation;
-        }
     }
 }
