@@ -125,6 +125,11 @@ public class WeaponButtonTests
         Play.Click("btnWeaponMolotovs");
         Assert.Equal(Weapon.Molotov, GrenadeManager.instance.CurrentWeapon);
         Assert.Equal(2, Play.Count(Item.Molotovs));
+        InventoryManager.instance.AddItemCount(Item.Bombs, 4, InventoryManager.TransactionType.Gift);
+        Assert.Equal("4", Play.Text("WeaponNewBombs/Count"));
+        KeychainPrefs.SetInt("UnlockBombs", 1);
+        Play.Get<WeaponButtonNew>("WeaponNewBombs").UpdateLock();
+        Assert.False(Play.Get<UISprite>("WeaponNewBombs/Lock").enabled);
     }
 
     [Fact]

@@ -30,6 +30,19 @@ public class ShopTests
     }
 
     [Fact]
+    public void TheRoundsShopsPauseAndTooFewDiamondsOpenTheDiamondShop()
+    {
+        Round.Start();
+        Play.Click("btnTopJinBi");
+        Assert.Equal(0f, Time.timeScale);
+        Play.Click("btnBuyRoundCoins1000");
+        Assert.Null(Host.Find("RoundCoinShop"));
+        Assert.NotNull(Host.Find("RoundZuanShiShop"));
+        Play.Click("btnRoundZuanShiShopClose");
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
     public void ARealMoneyItemIsGrantedOnlyWhenTheBillingSideAnswersOk()
     {
         StartWith(Item.Bucks, 0);
