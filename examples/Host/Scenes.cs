@@ -474,6 +474,7 @@ public static class Scenes
         Button("btnReturnWin", reward.WinObj, () => reward.ReturnScenesSelect());
         Button("btnReturnFail", reward.FailObj, () => reward.ReturnScenesSelect());
         controller.taskRewardPanel = reward;
+        Button("btnBossReturn", bossResult, () => reward.ReturnScenesSelect());
 
         GameObject top = Obj("TopLayer");
         TopLayer topLayer = top.AddComponent<TopLayer>();
