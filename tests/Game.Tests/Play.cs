@@ -22,9 +22,11 @@ public static class Play
         Host.Start();
     }
 
+    /// <summary>A click, after which no script may have thrown.</summary>
     public static void Click(string path)
     {
         Assert.True(Host.Click(path), "no active object " + path);
+        Assert.Empty(Engine.Exceptions);
     }
 
     public static T Get<T>(string path) where T : class
