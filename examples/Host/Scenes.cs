@@ -126,6 +126,7 @@ public static class Scenes
         Button("btnMusic", settings, () => setting.MusicClick());
         Button("btnSound", settings, () => setting.SoundClick());
         Button("btnQuit", settings, () => setting.QuitClick());
+        Label("lblVersion", settings).gameObject.AddComponent<VersionNo>();
         Comp<GameBGManager>("GameBGManager", settings).bgSource = SoundManager.instance.musicSource;
 
         GameObject gifts = Obj("GiftShop", null, false);
