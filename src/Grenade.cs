@@ -16,11 +16,8 @@ public class Grenade : MonoBehaviour
     public bool alreadyCollected = true;
     public ParticleSystem fuseParticles;
 
-    public bool FuseBurning { get; private set; }
-
     public void StartFuse()
     {
-        FuseBurning = true;
         if (fuseParticles != null)
         {
             fuseParticles.Play();
@@ -29,7 +26,6 @@ public class Grenade : MonoBehaviour
 
     public void StopFuse()
     {
-        FuseBurning = false;
         if (fuseParticles != null)
         {
             fuseParticles.Stop();

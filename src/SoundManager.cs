@@ -5,22 +5,19 @@ using UnityEngine;
 /// Plays sounds loaded from Resources and keeps the music and sound switches, which the settings
 /// panels read and write under the same keys.
 /// </summary>
-public class SoundManager : MonoBehaviour
+public class SoundManager : Singleton<SoundManager>
 {
-    public static SoundManager instance;
+    public static SoundManager instance
+    {
+        get { return GetInstance; }
+    }
 
     public AudioSource musicSource;
     public AudioSource effectsSource;
 
     void Awake()
     {
-        if (instance != null)
-        {
-            Destroy(gameObject);
-            return;
-        }
-        instance = this;
-        DontDestroyOnLoad(this);
+        SingletonFailure();
     }
 
     public bool SoundEnabled()

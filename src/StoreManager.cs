@@ -4,24 +4,21 @@ using UnityEngine;
 /// <summary>
 /// The store: its products as StoreItemLoader loaded them, and purchases paid in in-game currency.
 /// </summary>
-public class StoreManager : MonoBehaviour
+public class StoreManager : Singleton<StoreManager>
 {
     public enum EquipType
     {
         Truck
     }
 
-    public static StoreManager instance;
+    public static StoreManager instance
+    {
+        get { return GetInstance; }
+    }
 
     void Awake()
     {
-        if (instance != null)
-        {
-            Destroy(gameObject);
-            return;
-        }
-        instance = this;
-        DontDestroyOnLoad(this);
+        SingletonFailure();
     }
 
     public List<StoreItem> GetStoreItems()

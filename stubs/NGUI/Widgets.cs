@@ -77,11 +77,10 @@ public class EventDelegate
 public class UIButton : MonoBehaviour
 {
     public List<EventDelegate> onClick = new List<EventDelegate>();
-    public bool isEnabled = true;
 
     void OnClick()
     {
-        if (isEnabled && enabled) EventDelegate.Execute(onClick);
+        if (enabled) EventDelegate.Execute(onClick);
     }
 }
 

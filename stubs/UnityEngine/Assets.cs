@@ -75,7 +75,7 @@ namespace UnityEngine
         private static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
         private static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true, Converters = { new JsonStringEnumConverter() } };
 
-        public static string Folder { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
+        private static string Folder { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
         /// <summary>The host hands in prefabs, as the editor does; the object leaves the scene.</summary>
         public static void AddAsset(string path, Object asset)
@@ -166,7 +166,6 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
-        public float length = 1f;
     }
 
     public class Shader : Object

@@ -104,16 +104,14 @@ namespace UnityEngine
         public float duration = 1f;
         public bool loop;
         public bool isPlaying { get; private set; }
-        public int particleCount { get; private set; }
 
-        public void Play() { isPlaying = true; particleCount = 1; }
+        public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
-        public void Clear() { particleCount = 0; }
+        public void Clear() { }
     }
 
     public class AnimationClip : Object
     {
-        public float length = 1f;
     }
 
     public class AnimationState
@@ -148,12 +146,10 @@ namespace UnityEngine
         private bool paused;
 
         public bool isPlaying { get { return playing && !paused; } }
-        public AudioClip lastOneShot { get; private set; }
-
         public void Play() { playing = true; paused = false; }
         public void Stop() { playing = false; paused = false; }
         public void Pause() { paused = true; }
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { lastOneShot = clip; }
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
     }
 
     public struct RaycastHit

@@ -143,7 +143,7 @@ namespace UnityEngine
         }
 
         /// <summary>Runs an action at the start of the next frame, as a plug-in's callback arrives.</summary>
-        public static void RunNextFrame(Action action)
+        internal static void RunNextFrame(Action action)
         {
             nextFrame.Add(action);
         }

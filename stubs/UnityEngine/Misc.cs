@@ -8,7 +8,7 @@ namespace UnityEngine
     /// <summary>Writes to the console's error stream, so a host's own output stays apart.</summary>
     public static class Debug
     {
-        public static bool quiet = Environment.GetEnvironmentVariable("GAME_QUIET_LOG") == "1";
+        private static readonly bool quiet = Environment.GetEnvironmentVariable("GAME_QUIET_LOG") == "1";
 
         public static void Log(object message) { Write("", message); }
         public static void Log(object message, Object context) { Write("", message); }

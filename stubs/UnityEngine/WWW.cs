@@ -22,22 +22,18 @@ namespace UnityEngine
             }
         }
 
-        public string url { get; private set; }
-
         public WWW(string url)
         {
-            this.url = url;
             if (ServerBase == null)
             {
                 failure = "Could not resolve host: no server is set (GAME_SERVER_URL)";
                 return;
             }
             Uri target;
-            if (Uri.TryCreate(url, UriKind.Absolute, out target))
-                this.url = ServerBase + target.PathAndQuery.TrimStart('/');
-            else
-                this.url = ServerBase + url.TrimStart('/');
-            request = Fetch(this.url);
+            string address = Uri.TryCreate(url, UriKind.Absolute, out target)
+                ? ServerBase + target.PathAndQuery.TrimStart('/')
+                : ServerBase + url.TrimStart('/');
+            request = Fetch(address);
         }
 
         private static async Task<string> Fetch(string address)
