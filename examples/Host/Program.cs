@@ -3,8 +3,9 @@
 //   click NAME          the OnClick message to the active object of that name (or path a/b)
 //   send NAME MESSAGE [ARG]  a message to an object, as an animation event does; ARG is a number,
 //                       true/false or text
+//   key NAME            presses a key (a KeyCode name, such as Escape, the back key) for one frame
 //   wait SECONDS        lets the game run
-//   show                prints the active labels' texts and sprites' names
+//   show                prints the active labels' texts, sprites' names and textures' names
 //   quit                leaves the game
 using System;
 using System.Collections.Generic;
@@ -47,7 +48,7 @@ public static class Host
         return true;
     }
 
-    /// <summary>The renderer's stand-in: what the active labels and sprites show.</summary>
+    /// <summary>The renderer's stand-in: what the active labels, sprites and textures show.</summary>
     public static List<string> Show()
     {
         var lines = new List<string>();
@@ -55,6 +56,7 @@ public static class Host
         {
             if (widget is UILabel label && !string.IsNullOrEmpty(label.text)) lines.Add(PathOf(label.transform) + ": " + label.text);
             else if (widget is UISprite sprite && !string.IsNullOrEmpty(sprite.spriteName)) lines.Add(PathOf(sprite.transform) + " [" + sprite.spriteName + "]");
+            else if (widget is UITexture texture && texture.mainTexture != null) lines.Add(PathOf(texture.transform) + " <" + texture.mainTexture.name + ">");
         }
         return lines;
     }
@@ -91,6 +93,15 @@ public static class Host
                 case "send":
                     if (words.Length < 3 || !Send(words[1], words[2], words.Length > 3 ? Argument(words[3]) : null)) Console.WriteLine("no active object " + (words.Length < 2 ? "" : words[1]));
                     break;
+                case "key":
+                    KeyCode key;
+                    if (words.Length > 1 && Enum.TryParse(words[1], out key))
+                    {
+                        Input.PressKey(key);
+                        Engine.Frame();
+                    }
+                    else Console.WriteLine("no key " + (words.Length < 2 ? "" : words[1]));
+                    break;
                 case "wait":
                     float seconds;
                     Engine.Step(words.Length > 1 && float.TryParse(words[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds) ? seconds : 1f);
@@ -103,7 +114,7 @@ public static class Host
                     Application.Quit();
                     break;
                 default:
-                    Console.WriteLine("commands: click NAME, send NAME MESSAGE, wait SECONDS, show, quit");
+                    Console.WriteLine("commands: click NAME, send NAME MESSAGE, key NAME, wait SECONDS, show, quit");
                     break;
             }
         }

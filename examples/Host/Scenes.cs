@@ -44,7 +44,6 @@ public static class Scenes
         Obj("DataLogSDK").AddComponent<DataLogSDK>();
         Obj("FetchSettings").AddComponent<FetchSettings>();
         Obj("LevelTaskHolder").AddComponent<LevelTaskHolder>();
-        Obj("MissionManager").AddComponent<MissionManager>();
         Obj("SafeCoroutineRunner").AddComponent<SafeCoroutineRunner>();
         Finish();
     }
@@ -164,7 +163,7 @@ public static class Scenes
             skin.SkinId = 401 + i;
             skin.ItemName = skinNames[i];
             skin.DropDestext = "BOSS关卡掉落";
-            skin.SkinPrice = 100 + 50 * i;
+            skin.SkinPrice = i == 0 ? 0 : 100 + 50 * i;
             skin.skinIdSprite = Sprite("SkinSprite", card);
             skin.selectSprite = Sprite("Selected", card, "selected");
             skin.currSkinNums = Label("Pieces", card);
@@ -525,6 +524,8 @@ public static class Scenes
         weapon.lvl2Bar2 = Sprite("Bar2", weapon.lvl2Group);
         weapon.lvl3Bar2 = Sprite("Bar2", weapon.lvl3Group);
         weapon.lvl4Bar2 = Sprite("Bar2", weapon.lvl4Group);
+        weapon.levelUpParticles = Particles("LevelUpParticles", w);
+        weapon.levelUpParticles2 = Particles("LevelUpParticles2", w);
         weapon.fbButton = Obj("btnShare", w, false);
         weapon.fbRubyButton = Obj("btnShareRuby", w, false);
         w.AddComponent<AudioSource>();

@@ -55,7 +55,7 @@ namespace UnityEngine
         }
 
         public Matrix4x4 cameraToWorldMatrix { get { return transform.localToWorldMatrix; } }
-        public Matrix4x4 worldToCameraMatrix { get { return Matrix4x4.TRS(-transform.position, Quaternion.Inverse(transform.rotation), Vector3.one); } }
+        public Matrix4x4 worldToCameraMatrix { get { return Matrix4x4.TRS(Vector3.zero, Quaternion.Inverse(transform.rotation), Vector3.one) * Matrix4x4.TRS(-transform.position, Quaternion.identity, Vector3.one); } }
     }
 
     public class Collider : Component

@@ -217,7 +217,7 @@ namespace UnityEngine
         private static object Invoke(Object target, string name, object arg, bool hasArg, out bool found)
         {
             MethodInfo[] methods = Methods(target.GetType(), name);
-            MethodInfo method = methods.FirstOrDefault(m => hasArg && m.GetParameters().Length == 1 && (arg == null || m.GetParameters()[0].ParameterType.IsInstanceOfType(arg)))
+            MethodInfo method = methods.FirstOrDefault(m => hasArg && m.GetParameters().Length == 1 && (arg == null || Accepts(m.GetParameters()[0].ParameterType, arg)))
                 ?? methods.FirstOrDefault(m => m.GetParameters().Length == 0)
                 ?? methods.FirstOrDefault(m => !hasArg && m.GetParameters().Length == 1 && m.GetParameters()[0].HasDefaultValue);
             found = method != null;
@@ -233,6 +233,12 @@ namespace UnityEngine
                 Report(e.InnerException);
                 return null;
             }
+        }
+
+        /// <summary>As reflection does, an enum parameter also takes a number of its underlying type.</summary>
+        private static bool Accepts(Type type, object arg)
+        {
+            return type.IsInstanceOfType(arg) || (type.IsEnum && Enum.GetUnderlyingType(type) == arg.GetType());
         }
 
         /// <summary>The application ends: OnApplicationQuit is sent and PlayerPrefs are saved, as Unity does.</summary>
@@ -345,7 +351,7 @@ namespace UnityEngine
             {
                 if (owner.destroyed) return;
                 if (repeatRate > 0) Engine.Schedule(Time.time + repeatRate, Run);
-                if (owner.gameObject.activeInHierarchy) Engine.Invoke(owner, methodName, null, false);
+                Engine.Invoke(owner, methodName, null, false);
             }
         }
     }

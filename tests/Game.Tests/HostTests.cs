@@ -36,8 +36,9 @@ public class HostTests
         Assert.Contains("LevelSelectPanel/lblTili: 10/10", first);
         Assert.Contains("--- ChaseScene", first);
         Assert.Contains("Hud/lblHudCoins: 1000", first);
-        string second = Run("show\n");
+        string second = Run("show\nkey Escape\nwait 0.1\n");
         Assert.Contains("LevelSelectPanel/lblTili: 9/10", second);
         Assert.Contains("LevelSelectPanel/lblCoins: 1000", second);
+        Assert.True(Engine.QuitRequested);
     }
 }

@@ -252,6 +252,12 @@ public class PanelHelperTests
         panel.SetActive(true);
         Engine.Frame();
         Assert.Equal(new[] { true }, heard);
+        panel.SetActive(false);
+        Engine.Frame();
+        panel.SetActive(true);
+        Engine.Frame();
+        Assert.Equal(new[] { true, false, true }, heard);
+        heard.Clear();
         UIPanelHelper helper = child.AddComponent<UIPanelHelper>();
         helper.visibilityChanged += heard.Add;
         helper.Hide();
@@ -260,7 +266,7 @@ public class PanelHelperTests
         panel.SetActive(true);
         Assert.False(child.activeSelf);
         helper.Show();
-        Assert.Equal(new[] { true, false, true }, heard);
+        Assert.Equal(new[] { false, true }, heard);
     }
 
     [Fact]

@@ -65,7 +65,7 @@ public class UpgradeTests
     private static void Kill(int times)
     {
         GameObject enemy = Host.Find("Enemy2");
-        for (int i = 0; i < times; i++) enemy.SendMessage("OnDestroyedWith", Weapon.TNTs);
+        for (int i = 0; i < times; i++) enemy.SendMessage("OnDestroyedWith", (int)Weapon.TNTs);
     }
 
     [Fact]

@@ -43,7 +43,7 @@ public class SoundAndQuitTests
     }
 
     [Fact]
-    public void QuitAndTheBackKeySavePrefsAndEndTheGame()
+    public void QuitSavesPrefsAndEndsTheGame()
     {
         Play.StartGame();
         KeychainPrefs.SetInt("Coins", 1234);
@@ -53,10 +53,6 @@ public class SoundAndQuitTests
         PlayerPrefs.DeleteAll();
         Application.persistentDataPath = Application.persistentDataPath;
         Assert.Equal(1234, KeychainPrefs.GetInt("Coins"));
-        Play.StartGame();
-        Input.PressKey(KeyCode.Escape);
-        Engine.Step(0.2f);
-        Assert.True(Engine.QuitRequested);
     }
 }
 

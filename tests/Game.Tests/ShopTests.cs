@@ -151,7 +151,11 @@ public class ShopTests
         Assert.Equal("选择", Play.Text("Skin401/btnSkin401/Label"));
         Play.Click("btnSkin403");
         Assert.Equal("钻石不足请充值！", Play.Text("lblNoMoney"));
+        Play.Click("btnNoMoneyClose");
+        KeychainPrefs.SetInt("Bucks", 20);
         Play.Click("btnSkin401");
+        Assert.Equal(20, Play.Count(Item.Bucks));
+        Assert.Null(Host.Find("NoMoneyPanel"));
         Assert.Equal(401, KeychainPrefs.GetInt("Player_SkinNumbers"));
         Assert.Null(Host.Find("Skin402/Selected"));
     }
