@@ -4,17 +4,10 @@ public class DataEyeIns : MonoBehaviour
 {
     public static DataEyeIns Instance;
 
-    /// <summary>
-    /// The enums' analytics names are read once, before the first event can be logged.
-    /// </summary>
-    static DataEyeIns()
+    private void Awake()
     {
         ComsumableAttHelper.InitData();
         TransactionAttHelper.InitData();
-    }
-
-    private void Awake()
-    {
         DontDestroyOnLoad(this);
         Instance = this;
 

@@ -80,11 +80,11 @@ public class GameController : MonoBehaviour
     {
         Menu.instance.beStarted = false;
         PauseTimeScale();
-        if (score > KeychainPrefs.GetInt("bestScore", 0))
+        BattleSceneInfo info = Singleton<SceneManager>.GetInstance.CurrentBattleInfo;
+        if (info.type == LevelSceneType.LevelScene_Endless && score > KeychainPrefs.GetInt("bestScore", 0))
         {
             KeychainPrefs.SetInt("bestScore", score);
         }
-        BattleSceneInfo info = Singleton<SceneManager>.GetInstance.CurrentBattleInfo;
         if (info.type == LevelSceneType.LevelScene_Boss)
         {
             bossResultPanel.ShowThisPanel(won);

@@ -1,10 +1,12 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Shows the combo and bullseye images over the round.
+/// Shows the combo and bullseye images over the round for a moment.
 /// </summary>
 public class MYComboShowManager : MonoBehaviour
 {
+    private const float SHOW_SECONDS = 1f;
     private static MYComboShowManager instance;
 
     public UITexture comboTexture;
@@ -33,5 +35,13 @@ public class MYComboShowManager : MonoBehaviour
     {
         comboTexture.mainTexture = Resources.Load(path, typeof(Texture2D)) as Texture2D;
         comboTexture.enabled = true;
+        StopCoroutine("HideLater");
+        StartCoroutine("HideLater");
+    }
+
+    IEnumerator HideLater()
+    {
+        yield return new WaitForSeconds(SHOW_SECONDS);
+        comboTexture.enabled = false;
     }
 }

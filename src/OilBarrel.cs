@@ -1,13 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// The oil barrel weapon: while active, its slick lies behind the truck.
+/// The oil barrel weapon: laying one takes a barrel from the inventory, and its slick lies behind
+/// the truck for slickSeconds.
 /// </summary>
 public class OilBarrel : MonoBehaviour
 {
     public static OilBarrel instance;
 
     public GameObject slick;
+    public float slickSeconds = 10f;
 
     void Awake()
     {
@@ -21,6 +23,13 @@ public class OilBarrel : MonoBehaviour
 
     public void Activate()
     {
+        InventoryManager.instance.AddItemCount(InventoryManager.ComsumableType.OilBarrel, -1, InventoryManager.TransactionType.EarnedLevel);
         slick.SetActive(true);
+        Invoke("EndSlick", slickSeconds);
+    }
+
+    void EndSlick()
+    {
+        slick.SetActive(false);
     }
 }

@@ -159,6 +159,7 @@ public class LevelResultTests
         Assert.Equal(LevelState.Success, LevelTaskHolder.GetInstance.GetLevelState(0, 0));
         Assert.Equal(LevelState.Open, LevelTaskHolder.GetInstance.GetLevelState(0, 1));
         Assert.Contains("level.complete|0-0", DCAgent.events);
+        Assert.Equal(0, KeychainPrefs.GetInt("bestScore"));
         Play.Click("btnNextInfo");
         Assert.Equal("消灭12只怪物", Play.Text("lblNextTask"));
         Assert.Equal("WeaponSlot_3", Play.Get<UISprite>("DropIcon").spriteName);

@@ -7,7 +7,7 @@ public class HostTests
 {
     private static string Run(string commands)
     {
-        Engine.Reset();
+        Play.Restart();
         Application.persistentDataPath = Application.persistentDataPath;
         TextReader input = Console.In;
         TextWriter output = Console.Out;

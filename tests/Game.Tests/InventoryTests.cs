@@ -27,7 +27,7 @@ public class InventoryTests
         Assert.Equal(SYNONIAGameParameters.MaxTiLi, Play.Count(Tili.Tili));
         KeychainPrefs.SetInt("TNTs", 3);
         KeychainPrefs.SetInt("Tili", 0);
-        Engine.Reset();
+        Play.Restart();
         Host.Start();
         Assert.Equal(3, Play.Count(Tili.TNTs));
         Assert.Equal(0, Play.Count(Tili.Tili));
@@ -93,7 +93,7 @@ public class StaminaTests
         Assert.Equal(6, Play.Count(Tili.Tili));
         Assert.Equal("05:00", Play.Text("lblOffTime"));
         Assert.InRange(KeychainPrefs.GetInt("LastTime"), Now() - 2, Now());
-        Engine.Reset();
+        Play.Restart();
         Host.Start();
         Assert.Equal(6, Play.Count(Tili.Tili));
     }
@@ -154,6 +154,10 @@ public class LevelSelectTests
         Assert.Equal("ChaseScene", Application.loadedLevelName);
         Assert.Equal(LevelSceneType.LevelScene_Endless, SceneManager.GetInstance.CurrentBattleInfo.type);
         Assert.Equal(9, Play.Count(Tili.Tili));
+        Play.Get<Truck>("Truck").WinGame(true);
+        Engine.Step(3f);
+        Assert.True(GameController.instance.score > 0);
+        Assert.Equal(GameController.instance.score, KeychainPrefs.GetInt("bestScore"));
     }
 
     [Fact]

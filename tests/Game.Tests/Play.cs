@@ -10,10 +10,18 @@ public static class Play
 {
     public static void Fresh()
     {
-        Engine.Reset();
+        Restart();
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "truck-game-tests");
         PlayerPrefs.DeleteAll();
         GameController.timeScale = 1f;
+    }
+
+    /// <summary>Ends the run as a process end does: objects and the analytics names read at start go.</summary>
+    public static void Restart()
+    {
+        Engine.Reset();
+        ComsumableAttHelper.ComsumableDic.Clear();
+        TransactionAttHelper.transactionDic.Clear();
     }
 
     public static void StartGame()

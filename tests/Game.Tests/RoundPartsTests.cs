@@ -55,6 +55,8 @@ public class HudPopupTests
         popup.Show(Vector3.zero, "Bullseye!");
         Assert.Equal("Bullseye", popup.specialText.mainTexture.name);
         Assert.Equal("Bullseye", Play.Get<UITexture>("ComboTexture").mainTexture.name);
+        Engine.Step(1.1f);
+        Assert.False(Play.Get<UITexture>("ComboTexture").enabled);
         popup.ShowTapMe(Vector3.zero, "Tap me!");
         Assert.Equal(Color.white, popup.label.color);
     }

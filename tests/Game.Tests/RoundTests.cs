@@ -146,6 +146,9 @@ public class WeaponButtonTests
         InventoryManager.instance.AddItemCount(Item.FlameBale, 1, InventoryManager.TransactionType.Gift);
         Play.Click("btnWeaponOil");
         Assert.NotNull(Host.Find("Slick"));
+        Assert.Equal(0, Play.Count(Item.OilBarrel));
+        Engine.Step(OilBarrel.instance.slickSeconds + 0.1f);
+        Assert.Null(Host.Find("Slick"));
         Play.Click("btnWeaponFlameBale");
         Assert.Equal(Weapon.FlameBale, GrenadeManager.instance.CurrentWeapon);
     }

@@ -17,7 +17,7 @@ public class SoundAndQuitTests
         Assert.Equal("关", Play.Text("SoundText"));
         Assert.False(SoundManager.instance.musicSource.isPlaying);
         Assert.False(SoundManager.instance.SoundEnabled());
-        Engine.Reset();
+        Play.Restart();
         Host.Start();
         Assert.Equal("jingyin", Play.Get<UISprite>("SoundSpr").spriteName);
         Assert.False(SoundManager.instance.musicSource.isPlaying);
@@ -200,7 +200,7 @@ public class RemoteSettingsTests
         Assert.Equal(30f, (float)GameParameters.truckSpeed);
         Assert.Equal(2, PlayerPrefs.GetInt("FileVersionsFetchSettings"));
         Assert.Equal(Settings.Md5(File.ReadAllText(Settings.CacheFile)), PlayerPrefs.GetString("FetchSettingsSignature"));
-        Engine.Reset();
+        Play.Restart();
         Host.Start();
         Assert.Equal(800, (int)GameParameters.coinStartValue);
     }

@@ -90,7 +90,7 @@ public class ShopTests
         Assert.Equal(tnts + 10, Play.Count(Item.TNTs));
         Assert.Equal(2, Play.Count(Item.RepairKits));
         Assert.Null(Host.Find("0gift_1"));
-        Engine.Reset();
+        Play.Restart();
         Host.Start();
         Play.Click("btnGiftShop");
         Assert.Null(Host.Find("0gift_1"));
@@ -169,12 +169,12 @@ public class ShopTests
         Assert.NotNull(Host.Find("Day1/Tick"));
         Assert.Equal(500, Play.Count(Item.Coins));
         int tnts = Play.Count(Item.TNTs);
-        Engine.Reset();
+        Play.Restart();
         Host.Start();
         Assert.Equal(500, Play.Count(Item.Coins));
         Assert.Null(Host.Find("LoginCalendar"));
         KeychainPrefs.SetString("lastGetLoginRewardTime", DateTime.Now.AddDays(-1).Ticks.ToString());
-        Engine.Reset();
+        Play.Restart();
         Host.Start();
         Engine.Step(0.5f);
         Assert.Equal(tnts + 5, Play.Count(Item.TNTs));
