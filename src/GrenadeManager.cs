@@ -83,11 +83,11 @@ public class GrenadeManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Resources path of the weapon's icon, named as SpriteNameHelper names its sprite.
+    /// The weapon's icon: the HUD's sprite name (SpriteNameHelper), also its texture's Resources path.
     /// </summary>
     public static string IconFor(GrenadeType type)
     {
-        return "Icons/" + SpriteNameHelper.GetSpriteName((int)type);
+        return SpriteNameHelper.GetSpriteName((int)type);
     }
 
     public void SwitchWeapon(GrenadeType type)
@@ -108,7 +108,8 @@ public class GrenadeManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Takes a pooled grenade of the type to the given place, or returns null when none is free.
+    /// Takes a pooled grenade of the type to the given place under the truck's grenade spawn point,
+    /// where the crate bursts, or returns null when none is free.
     /// </summary>
     public Grenade PrepGrenadeForCrateDrop(GrenadeType type, Vector3 worldPos)
     {
@@ -117,6 +118,7 @@ public class GrenadeManager : MonoBehaviour
             if (grenade != null && grenade.grenadeType == type && grenade.alreadyCollected)
             {
                 grenade.alreadyCollected = false;
+                grenade.transform.parent = Truck.instance.grenadeSpawnPoint;
                 grenade.transform.position = worldPos;
                 grenade.gameObject.SetActive(true);
                 return grenade;

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The crate that flies up from the truck when an item is picked up, and bursts open.
+/// The crate that flies up from the truck when an item is picked up, and bursts open; hidden until
+/// a crate drops.
 /// </summary>
 public class PopupCrate : MonoBehaviour
 {
@@ -12,6 +13,7 @@ public class PopupCrate : MonoBehaviour
     void Awake()
     {
         instance = this;
+        gameObject.SetActive(false);
     }
 
     public void Show()

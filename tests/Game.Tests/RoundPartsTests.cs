@@ -135,6 +135,7 @@ public class UpgradeTests
         EnemyManager.instance.AddPendingUnlock(Weapon.TNTs);
         EnemyManager.instance.StartCoroutine(EnemyManager.instance.PlayUnlockLevelDialogs());
         Assert.Equal("UNLOCKED!", Play.Text("WeaponLevelDialog/SubTitle"));
+        Assert.Equal("WeaponSlot_3", Play.Get<UISprite>("WeaponLevelDialog/WeaponIcon").spriteName);
         Assert.True(EnemyManager.instance.pauseBearMovement);
         GrenadeManager.instance.SwitchWeapon(Weapon.Molotov);
         Play.Click("WeaponLevelDialog_yes");

@@ -176,8 +176,10 @@ public class CrateTests
     public void ACrateSpriteAddsTheItemAndShowsTheFirstFindAndATapSkipsTheWait()
     {
         Round.Start();
+        Assert.Null(Host.Find("PopupCrate"));
         CrateItemPopup popup = Hud.instance.crateItemPopup;
         popup.MoveCrateSprite(Weapon.Molotov, 3, Vector3.zero, Vector3.zero, Vector3.one, true, Item.Molotovs);
+        Assert.Equal("WeaponSlot_1", popup.crateSprite.mainTexture.name);
         Engine.Step(0.9f);
         Play.Click("CrateItemPopup");
         Engine.Step(3.2f);
@@ -192,6 +194,12 @@ public class CrateTests
     public void APooled3DWeaponIsShownThenReturnedAndALaterFindOffersTheEquip()
     {
         Round.Start();
+        Hud.instance.crateItemPopup.MoveCrate3DObj(Weapon.Nuke, true, 1, Vector3.zero, true, Item.Nukes);
+        Engine.Step(0.9f);
+        Play.Click("CrateItemPopup");
+        Engine.Step(0.15f);
+        Assert.InRange(Vector3.Distance(Play.Get<Grenade>("Grenade_Nuke").transform.position, Truck.instance.grenadeSpawnPoint.position), 0f, 2f);
+        Engine.Step(3.5f);
         KeychainPrefs.SetInt(GrenadeManager.IconFor(Weapon.TNTs) + "_seenCrateDrop", 1);
         GrenadeManager.instance.SwitchWeapon(Weapon.Molotov);
         Hud.instance.crateItemPopup.Move3DObjNoCrate(Weapon.TNTs, false, 4, Vector3.zero, false, Item.TNTs);
