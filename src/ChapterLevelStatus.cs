@@ -1,6 +1,5 @@
 public enum ChapterLevelStatus
 {
-    Start,
     Success,
     Fail
 }

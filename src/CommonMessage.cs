@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class CommonMessage : MonoBehaviour
 {
-    private const float ShowSeconds = 2f;
+    private const float SHOW_SECONDS = 2f;
     private static CommonMessage instance;
 
     public UILabel messageLabel;
@@ -34,7 +34,7 @@ public class CommonMessage : MonoBehaviour
     IEnumerator HideLater()
     {
         // Real time, so the message also goes while the game is paused.
-        float hideAt = Time.realtimeSinceStartup + ShowSeconds;
+        float hideAt = Time.realtimeSinceStartup + SHOW_SECONDS;
         while (Time.realtimeSinceStartup < hideAt)
         {
             yield return null;

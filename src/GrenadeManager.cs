@@ -70,7 +70,6 @@ public class GrenadeManager : MonoBehaviour
     public List<Grenade> grenadePool = new List<Grenade>();
 
     private GrenadeType currentWeapon = GrenadeType.TNTs;
-    private bool soundsEnabled = true;
 
     public GrenadeType CurrentWeapon
     {
@@ -97,7 +96,6 @@ public class GrenadeManager : MonoBehaviour
 
     public void EnableSounds(bool enable)
     {
-        soundsEnabled = enable;
         foreach (Grenade grenade in grenadePool)
         {
             if (grenade != null && grenade.audio != null)

@@ -5,7 +5,5 @@ using UnityEngine;
 /// </summary>
 public abstract class InventoryListener : MonoBehaviour
 {
-    public virtual void UpdateInventory(int count)
-    {
-    }
+    public abstract void UpdateInventory(int count);
 }

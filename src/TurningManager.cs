@@ -1,10 +1,8 @@
-using UnityEngine;
-
 /// <summary>
 /// How the road bends now: type (0 straight, 1 turn, 2 and 3 hill, above 3 both), its strength
 /// cStr, and the action it stands for.
 /// </summary>
-public class TurningManager : MonoBehaviour
+public static class TurningManager
 {
     public enum CurrentAction
     {

@@ -7,16 +7,10 @@ public class DCAgent
 {
     private static readonly DCAgent agent = new DCAgent();
     public static readonly List<string> events = new List<string>();
-    public string appId;
-    public string channelId;
 
     public static DCAgent getInstance() { return agent; }
 
-    public void initWithAppIdAndChannelId(string appId, string channelId)
-    {
-        this.appId = appId;
-        this.channelId = channelId;
-    }
+    public void initWithAppIdAndChannelId(string appId, string channelId) { }
 
     public static void setDebugMode(bool mode) { }
 

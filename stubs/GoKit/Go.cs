@@ -1,18 +1,15 @@
 // Stand-in for the GoKit tween library: Go.to tweens a transform's local position, local rotation or
-// a shake over the stand-in clock; a tween can loop, pause and play again.
+// a shake of its rotation over the stand-in clock; a tween can loop back and forth, pause and play again.
 using System.Collections.Generic;
 using UnityEngine;
 
 public enum ShakeType
 {
-    Position,
-    Scale,
     Eulers
 }
 
 public enum LoopType
 {
-    RestartFromBeginning,
     PingPong
 }
 
@@ -21,9 +18,7 @@ public class TweenConfig
     internal Vector3? toPosition;
     internal Vector3? toEulers;
     internal Vector3? shakeMagnitude;
-    internal ShakeType shakeType;
     internal int iterations = 1;
-    internal LoopType loopType;
 
     public TweenConfig localPosition(Vector3 endValue, bool isRelative = false)
     {
@@ -40,7 +35,6 @@ public class TweenConfig
     public TweenConfig shake(Vector3 shakeMagnitude, ShakeType shakeType, int frameMod = 1, bool useLocalProperties = false)
     {
         this.shakeMagnitude = shakeMagnitude;
-        this.shakeType = shakeType;
         return this;
     }
 
@@ -48,7 +42,6 @@ public class TweenConfig
     public TweenConfig setIterations(int iterations, LoopType loopType)
     {
         this.iterations = iterations;
-        this.loopType = loopType;
         return this;
     }
 }
@@ -86,7 +79,7 @@ public class GoTween : AbstractTween
         if (isPaused) return;
         elapsed += delta;
         float t = duration > 0 ? Mathf.Clamp01(elapsed / duration) : 1f;
-        bool backwards = config.loopType == LoopType.PingPong && loopsDone % 2 == 1;
+        bool backwards = loopsDone % 2 == 1;
         float f = backwards ? 1f - t : t;
         if (config.toPosition.HasValue) target.localPosition = Vector3.Lerp(startPosition, config.toPosition.Value, f);
         if (config.toEulers.HasValue) target.localEulerAngles = Vector3.Lerp(startEulers, config.toEulers.Value, f);
@@ -94,9 +87,7 @@ public class GoTween : AbstractTween
         {
             Vector3 m = config.shakeMagnitude.Value * (1f - t);
             Vector3 offset = new Vector3(Random.Range(-m.x, m.x), Random.Range(-m.y, m.y), Random.Range(-m.z, m.z));
-            if (config.shakeType == ShakeType.Eulers) target.localEulerAngles = startEulers + offset;
-            else if (config.shakeType == ShakeType.Position) target.localPosition = startPosition + offset;
-            else target.localScale = Vector3.one + offset;
+            target.localEulerAngles = startEulers + offset;
         }
         if (t >= 1f)
         {

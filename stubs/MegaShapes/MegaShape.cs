@@ -41,10 +41,5 @@ public class MegaShape : MonoBehaviour
 
 public class MegaShapeLoft : MonoBehaviour
 {
-    public int builds;
-
-    public void BuildMeshFromLayersNew()
-    {
-        builds++;
-    }
+    public void BuildMeshFromLayersNew() { }
 }

@@ -10,10 +10,7 @@ public abstract class UITweener : MonoBehaviour
     {
         Linear,
         EaseIn,
-        EaseOut,
-        EaseInOut,
-        BounceIn,
-        BounceOut
+        BounceIn
     }
 
     public delegate void OnFinished(UITweener tween);
@@ -66,10 +63,7 @@ public abstract class UITweener : MonoBehaviour
         switch (method)
         {
             case Method.EaseIn: v = 1f - (float)Math.Cos(t * Math.PI / 2); break;
-            case Method.EaseOut: v = (float)Math.Sin(t * Math.PI / 2); break;
-            case Method.EaseInOut: v = t - (float)Math.Sin(t * 2 * Math.PI) / (2 * (float)Math.PI); break;
             case Method.BounceIn: v = 1f - Bounce(1f - t); break;
-            case Method.BounceOut: v = Bounce(t); break;
         }
         OnUpdate(v);
     }

@@ -170,8 +170,8 @@ namespace UnityEngine
 
     public class Shader : Object
     {
-        public static readonly Dictionary<string, Matrix4x4> globalMatrices = new Dictionary<string, Matrix4x4>();
-        public static void SetGlobalMatrix(string propertyName, Matrix4x4 mat) { globalMatrices[propertyName] = mat; }
+        /// <summary>Shader parameters are the renderer's work.</summary>
+        public static void SetGlobalMatrix(string propertyName, Matrix4x4 mat) { }
     }
 
     public class Material : Object
@@ -190,12 +190,7 @@ namespace UnityEngine
             return properties.TryGetValue(propertyName, out object v) ? v as Texture : null;
         }
 
-        public void SetFloat(string propertyName, float value) { properties[propertyName] = value; }
-
-        public float GetFloat(string propertyName)
-        {
-            return properties.TryGetValue(propertyName, out object v) && v is float f ? f : 0f;
-        }
+        public void SetFloat(string propertyName, float value) { }
     }
 
     public class Mesh : Object

@@ -73,9 +73,7 @@ namespace UnityEngine
     public enum ForceMode
     {
         Force,
-        Acceleration,
-        Impulse,
-        VelocityChange
+        Impulse
     }
 
     /// <summary>Keeps the velocities that forces give it; the physics step is the engine's.</summary>
@@ -128,11 +126,6 @@ namespace UnityEngine
 
         public AnimationState this[string name] { get { return states.FirstOrDefault(s => s.name == name); } }
 
-        public void AddClip(AnimationClip clip, string newName)
-        {
-            states.Add(new AnimationState { name = newName, clip = clip });
-        }
-
     }
 
     public class AudioSource : Behaviour
@@ -140,7 +133,6 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public float pitch = 1f;
-        public bool loop;
         public bool mute;
         private bool playing;
         private bool paused;
@@ -154,7 +146,5 @@ namespace UnityEngine
 
     public struct RaycastHit
     {
-        public Vector3 point;
-        public Collider collider;
     }
 }

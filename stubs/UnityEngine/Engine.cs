@@ -298,11 +298,6 @@ namespace UnityEngine
             foreach (Coroutine co in Engine.coroutines.Where(c => c.owner == this && c.methodName == methodName).ToArray()) co.Stop();
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in Engine.coroutines.Where(c => c.owner == this && c.root == routine).ToArray()) co.Stop();
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine co in Engine.coroutines.Where(c => c.owner == this).ToArray()) co.Stop();
@@ -327,11 +322,6 @@ namespace UnityEngine
         public void CancelInvoke(string methodName)
         {
             Engine.Unschedule(a => a.Target is InvokeCall call && call.owner == this && call.methodName == methodName);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
 
         private sealed class InvokeCall
@@ -377,7 +367,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator root;
         internal readonly string methodName;
         private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         private object waitFor;
@@ -387,7 +376,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
             this.owner = owner;
-            root = routine;
             this.methodName = methodName;
             stack.Push(routine);
         }
@@ -455,17 +443,12 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor,
-        WindowsEditor,
-        IPhonePlayer,
-        Android,
-        LinuxPlayer
+        Android
     }
 
     public enum NetworkReachability
     {
         NotReachable,
-        ReachableViaCarrierDataNetwork,
         ReachableViaLocalAreaNetwork
     }
 

@@ -17,9 +17,9 @@ public sealed class FileServer : IDisposable
     public string Url { get; private set; }
     public string UploadFolder { get; private set; }
 
-    public FileServer(int port, string folder = null)
+    public FileServer(int port)
     {
-        root = folder ?? Path.Combine(AppContext.BaseDirectory, "files");
+        root = Path.Combine(AppContext.BaseDirectory, "files");
         UploadFolder = Path.Combine(root, "..", "uploads");
         Url = "http://127.0.0.1:" + port + "/";
         listener.Prefixes.Add(Url);

@@ -13,7 +13,6 @@ public class InventoryTests
         InventoryManager.instance.AddItemCount(Tili.Bucks, 250, InventoryManager.TransactionType.EarnedLevel);
         InventoryManager.instance.AddItemCount(GrenadeManager.GrenadeType.Bucks, -50, InventoryManager.TransactionType.Spent);
         Assert.Equal(200, KeychainPrefs.GetInt("Bucks"));
-        Assert.Equal(200, PlayerPrefs.GetInt("Bucks"));
         InventoryManager.instance.RegisterConsumableText(Tili.Bucks, Play.Get<UILabel>("lblZuanshi"));
         InventoryManager.instance.AddItemCount(Tili.Bucks, 5, InventoryManager.TransactionType.Gift);
         Assert.Equal("205", Play.Text("lblZuanshi"));

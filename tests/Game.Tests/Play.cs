@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -11,7 +13,7 @@ public static class Play
     public static void Fresh()
     {
         Restart();
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "truck-game-tests");
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "truck-game-tests-" + Environment.ProcessId);
         PlayerPrefs.DeleteAll();
         GameController.timeScale = 1f;
     }
@@ -66,6 +68,16 @@ public static class Play
         {
             AndroidJavaObject.PaymentAnswer = "fail";
         }
+    }
+
+    /// <summary>The file server's stand-in on a port that no other process holds.</summary>
+    public static FileServer Server()
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return new FileServer(port);
     }
 
     /// <summary>Runs the action with the game pointed at a server address.</summary>

@@ -91,11 +91,8 @@ public class UpgradeTests
         Play.Fresh();
         KeychainPrefs.SetInt("GrenadeUpgrade.TNTs.Level", 4);
         KeychainPrefs.SetInt("GrenadeUpgrade.TNTs.LevelKills", 749);
-        Round.Start();
-        KeychainPrefs.SetInt("GrenadeUpgrade.TNTs.Level", 4);
+        Round.Start(0, false);
         GrenadeUpgrade upgrade = GrenadeUpgradeManager.instance.GetGrenadeUpgrade(Weapon.TNTs);
-        upgrade.Reset();
-        typeof(GrenadeUpgrade).GetField("currentLevel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(upgrade, 4);
         Kill(800);
         Assert.Equal(4, upgrade.GetCurrentLevel());
         Assert.Null(upgrade.GetCurrentLevelProgress());

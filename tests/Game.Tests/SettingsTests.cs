@@ -193,7 +193,7 @@ public class RemoteSettingsTests
     [Fact]
     public void ADownloadFromTheServerIsParsedCachedAndReadBackNextStart()
     {
-        using (FileServer server = new FileServer(18765))
+        using (FileServer server = Play.Server())
         {
             Play.Online(server.Url, Play.StartGame);
         }
@@ -260,7 +260,7 @@ public class AnalyticsTests
             tracker.StartTracking();
             tracker.AddCoins(470);
             Engine.Frame(300f);
-            tracker.SendMessage("OnApplicationPause", true);
+            tracker.gameObject.SendMessage("OnApplicationPause", true);
         });
         Assert.Contains("CoinsPerMinuteReport CoinsPerMinute=90-99", log);
     }

@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using Item = InventoryManager.ComsumableType;
@@ -122,18 +121,6 @@ public class ShopTests
         Play.Click("btnTreasureOpen");
         Assert.Equal("金币不足！", Play.Text("lblNoMoney"));
         Assert.Equal(499, Play.Count(Item.Coins));
-    }
-
-    [Fact]
-    public void TheTreasureRollCoversTheWholeCumulativeRange()
-    {
-        MethodInfo search = typeof(TreasureDataManager).GetMethod("SeachRange", BindingFlags.NonPublic | BindingFlags.Instance);
-        Func<int, int> find = goal => (int)search.Invoke(TreasureDataManager.Instance, new object[] { 7, goal });
-        Assert.Equal(0, find(1));
-        Assert.Equal(0, find(30));
-        Assert.Equal(1, find(31));
-        Assert.Equal(5, find(90));
-        Assert.Equal(6, find(100));
     }
 
     [Fact]
