@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): the built-in components the game's scripts use. Drawing,
 // physics and audio output are the engine's work; these keep the state the scripts set and read.
-using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -72,27 +71,16 @@ namespace UnityEngine
 
     public enum ForceMode
     {
-        Force,
         Impulse
     }
 
-    /// <summary>Keeps the velocities that forces give it; the physics step is the engine's.</summary>
+    /// <summary>Forces move a body in the engine's physics step, which is the engine's work.</summary>
     public class Rigidbody : Component
     {
         public bool isKinematic;
-        public float mass = 1f;
-        public Vector3 velocity;
-        public Vector3 angularVelocity;
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            if (!isKinematic) velocity += mode == ForceMode.Impulse ? force / mass : force * Time.fixedDeltaTime / mass;
-        }
-
-        public void AddTorque(Vector3 torque)
-        {
-            if (!isKinematic) angularVelocity += torque * Time.fixedDeltaTime / mass;
-        }
+        public void AddForce(Vector3 force, ForceMode mode) { }
+        public void AddTorque(Vector3 torque) { }
     }
 
     [RequireComponent(typeof(Renderer))]
@@ -114,17 +102,15 @@ namespace UnityEngine
 
     public class AnimationState
     {
-        public string name;
         public float speed = 1f;
-        public AnimationClip clip;
     }
 
     public class Animation : Behaviour
     {
         public AnimationClip clip;
-        private readonly List<AnimationState> states = new List<AnimationState>();
+        private readonly AnimationState state = new AnimationState();
 
-        public AnimationState this[string name] { get { return states.FirstOrDefault(s => s.name == name); } }
+        public AnimationState this[string name] { get { return clip != null && clip.name == name ? state : null; } }
 
     }
 

@@ -37,6 +37,20 @@ public class CameraAndMotionTests
         Engine.Step(0.5f);
         Assert.InRange(go.transform.localEulerAngles.z, 70f, 100f);
         Assert.InRange(head.transform.localEulerAngles.x, 10f, 17f);
+
+        Animation idle = new GameObject("Idle").AddComponent<Animation>();
+        idle.clip = new AnimationClip { name = "idle" };
+        idle.gameObject.AddComponent<ScaleAnimSpeed>().newSpeed = 0.5f;
+        Animation run = new GameObject("Run").AddComponent<Animation>();
+        run.clip = new AnimationClip { name = "run" };
+        ScaleAnimSpeed scale = run.gameObject.AddComponent<ScaleAnimSpeed>();
+        scale.clipsToScale = new[] { "run", "missing" };
+        scale.newSpeed = 2f;
+        Engine.Frame();
+        Assert.Empty(Engine.Exceptions);
+        Assert.Equal(0.5f, idle["idle"].speed);
+        Assert.Equal(2f, run["run"].speed);
+        Assert.Null(run["missing"]);
     }
 
     [Fact]

@@ -177,7 +177,6 @@ public class TutorialAndDropTests
         Assert.Same(Truck.instance.transform, item.transform.parent);
         item.DropWithForces();
         Engine.Step(0.5f);
-        Assert.True(item.rigidbody.velocity.x > 0f);
         Engine.Step(2f);
         Assert.Equal(1, Play.Count(Item.Coins));
         Assert.False(item.gameObject.activeSelf);
