@@ -153,7 +153,7 @@ public class AYXScrpite : MonoBehaviour {
         }
     }
 
-    private void OnDestory()
+    private void OnDestroy()
     {
         Instance = null;
     }

@@ -132,7 +132,7 @@ public class BossDataManager
 
     private bool ReturnDropItem(BossDrop _bossDrop)
     {
-        if (_bossDrop.Probability >= UnityEngine.Random.Range(0, 101))
+        if (_bossDrop.Probability >= UnityEngine.Random.Range(1, 101))
         {
             return true;
         }

@@ -17,6 +17,7 @@ public class CrateItemPopup : MonoBehaviour
 	public GameObject spriteVisuals;
 	private bool waitingForClick;
 	private Spin crateSpin;
+	private IEnumerator spriteRoutine;
 	public float timeToShowWeapon = 1.5f;
 
 	public void PlayAmmoSound()
@@ -35,7 +36,7 @@ public class CrateItemPopup : MonoBehaviour
 
 	public void Reset()
 	{
-		StopCoroutine("MoveCrateSprite");
+		StopCoroutine(spriteRoutine);
 		crateSprite.enabled = false;
 		moveOutTween.ResetToBeginning();
 		scaleTween.ResetToBeginning();
@@ -281,14 +282,14 @@ public class CrateItemPopup : MonoBehaviour
 		scaleTween.from = Vector3.zero;
 		scaleTween.ResetToBeginning();
 		spriteVisuals.transform.localScale = Vector3.zero;
-		StartCoroutine(MoveCrateSpriteRoutine(weapon, countToAdd, rightSide, worldSpawnPos, weaponConsumableToAdd));
+		spriteRoutine = MoveCrateSpriteRoutine(weapon, countToAdd, rightSide, worldSpawnPos, weaponConsumableToAdd);
+		StartCoroutine(spriteRoutine);
 	}
 
 	private IEnumerator MoveCrateSpriteRoutine(GrenadeManager.GrenadeType weapon, int countToAdd, bool rightSide, Vector3 worldSpawnPos, InventoryManager.ComsumableType weaponConsumableToAdd)
 	{
-		// Converted to the truck's local space to match the local position used by
-		// TweenCrateIntoPosition.
-		Vector3 localSpawnPos = Truck.instance.transform.InverseTransformPoint(worldSpawnPos);
+		// Converted to the spawn point's local space, where TweenCrateIntoPosition places the crate.
+		Vector3 localSpawnPos = Truck.instance.grenadeSpawnPoint.InverseTransformPoint(worldSpawnPos);
 		float dur = TweenCrateIntoPosition(localSpawnPos);
 		yield return new WaitForSeconds(dur);
 		int secondTenths = 0;

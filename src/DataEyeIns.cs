@@ -25,7 +25,7 @@ public class DataEyeIns : MonoBehaviour
     public void LogFuncForSDK(InventoryManager.ComsumableType inventoryItemType, InventoryManager.TransactionType Trtype, int count, int TotalCount)
     {
 
-        if (Trtype == InventoryManager.TransactionType.None)
+        if (Trtype == InventoryManager.TransactionType.None || count == 0)
         {
             return;
         }
@@ -87,7 +87,14 @@ public class DataEyeIns : MonoBehaviour
 
     public void ChapterLevelLogFuncForSDK(string LevelId, ChapterLevelStatus status)
     {
-        DCLevels.complete(LevelId);
+        if (status == ChapterLevelStatus.Success)
+        {
+            DCLevels.complete(LevelId);
+        }
+        else
+        {
+            DCLevels.fail(LevelId, status.ToString());
+        }
     }
 
 

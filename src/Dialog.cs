@@ -82,6 +82,7 @@ public class Dialog : MenuModalDialog
 		{
 			yesAction = yesDelegate;
 			noAction = null;
+			okButtonLabel.text = yes;
 			Show(title, body, false, false, true, pause);
 		}
 	}

@@ -221,7 +221,11 @@ public abstract class FetchService : MonoBehaviour {
 			// Retry-on-failure is off when the default URL was used, preventing an endless retry
 			// loop.
 			StartCoroutine(WaitForRequest(www, !usedDefault));
-		} catch {
+		} catch (Exception e) {
+			// Ends the attempt as a timeout does, so a later one may start.
+			UtilScript.LogError(name + ": Error downloading: " + e.Message);
+			downloadingVersion = null;
+			didTimeOut = true;
 		}
 	}
 	
@@ -285,8 +289,11 @@ public abstract class FetchService : MonoBehaviour {
 		string path = PersistantFilePath();
 		try {
 			System.IO.StreamWriter sw = System.IO.File.CreateText(path);
-   			sw.Write(contents);
-			sw.Close();
+			try {
+				sw.Write(contents);
+			} finally {
+				sw.Close();
+			}
 		} catch {
 			UtilScript.Log("Failed to write to path! (" + path + ")");
 		}

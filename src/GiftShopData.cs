@@ -18,10 +18,10 @@ public class GiftShopData
             GiftName = arry[1].ToString();
             GiftIconName = arry[2].ToString();
 
-            GiftList = new Dictionary<int, int>();
-            GiftList[DataHelper.GetSafeInt(arry[3])] = DataHelper.GetSafeInt(arry[4]);
-            GiftList[DataHelper.GetSafeInt(arry[5])] = DataHelper.GetSafeInt(arry[6]);
-            GiftList[DataHelper.GetSafeInt(arry[7])] = DataHelper.GetSafeInt(arry[8]);
+            GiftList = new List<KeyValuePair<int, int>>();
+            GiftList.Add(new KeyValuePair<int, int>(DataHelper.GetSafeInt(arry[3]), DataHelper.GetSafeInt(arry[4])));
+            GiftList.Add(new KeyValuePair<int, int>(DataHelper.GetSafeInt(arry[5]), DataHelper.GetSafeInt(arry[6])));
+            GiftList.Add(new KeyValuePair<int, int>(DataHelper.GetSafeInt(arry[7]), DataHelper.GetSafeInt(arry[8])));
 
             MaxPurchaseCount = DataHelper.GetSafeInt(arry[9]);
             Price = DataHelper.GetSafeFloat(arry[10]);
@@ -33,7 +33,7 @@ public class GiftShopData
     public int GiftId { get; set; }
     public string GiftName { get; set; }
     public string GiftIconName { get; set; }
-    public Dictionary<int, int> GiftList { get; set; }
+    public List<KeyValuePair<int, int>> GiftList { get; set; }
     public int MaxPurchaseCount { get; set; }
     public float Price { get; set; }
 

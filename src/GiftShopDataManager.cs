@@ -60,7 +60,11 @@ public class GiftShopDataManager
 
         foreach (var item in gift.GiftList)
         {
-            InventoryManager.instance.AddItemCount((GrenadeManager.GrenadeType)item.Key, item.Value, InventoryManager.TransactionType.Gift);
+            // A key of -1 is an empty slot, as GifItem shows it.
+            if (item.Key != -1)
+            {
+                InventoryManager.instance.AddItemCount((GrenadeManager.GrenadeType)item.Key, item.Value, InventoryManager.TransactionType.Gift);
+            }
         }
 
     }

@@ -61,7 +61,8 @@ public class GrenadeManager : MonoBehaviour
         { GrenadeType.Plunger, InventoryManager.ComsumableType.Plunger },
         { GrenadeType.Darts, InventoryManager.ComsumableType.Darts },
         { GrenadeType.NinjaStar, InventoryManager.ComsumableType.NinjaStar },
-        { GrenadeType.BossNuke, InventoryManager.ComsumableType.BossNuke }
+        { GrenadeType.BossNuke, InventoryManager.ComsumableType.BossNuke },
+        { GrenadeType.Bucks, InventoryManager.ComsumableType.Bucks }
     };
 
     /// <summary>

@@ -88,7 +88,7 @@ public class GrenadeUpgrade : MonoBehaviour
 	}
 	public int KillsNeededToLevel()
 	{
-		return 850 - currentLevelKills;
+		return 750 - currentLevelKills;
 	}
 	public int GetUpgradePriceRubies()
 	{

@@ -219,7 +219,7 @@ public class GrenadeUpgradeDisplay : MonoBehaviour
 		{
 			NGUITools.SetActiveChildren(base.gameObject, false);
 		}
-		if (killsProgressBar != null)
+		if (upgrade == null && killsProgressBar != null)
 		{
 			NGUITools.SetActive(killsProgressBar.gameObject, false);
 		}

@@ -85,8 +85,11 @@ public class HudPopup : MonoBehaviour
 		{
 			// Reusing a visible popup cancels its pending Cleanup, so the old timer cannot hide
 			// the new message early. Cleanup is started by name, and only the string form of
-			// StopCoroutine stops it.
+			// StopCoroutine stops it. The label's scale and colour, which Cleanup would have
+			// restored, are put back here.
 			StopCoroutine("Cleanup");
+			label.transform.localScale = origSize;
+			label.color = origColor;
 		}
 		
 		wasComboPopup = false;
@@ -156,7 +159,7 @@ public class HudPopup : MonoBehaviour
 		
 		if(msg == "Critical!")
 		{
-			specialText.enabled = false; // use image now
+			specialText.enabled = true; // use image now
 			specialText.mainTexture = Resources.Load("Combos/Critical", typeof(Texture2D)) as Texture2D;
 			
 			// set to plus position to avoid cut off on left side
@@ -193,7 +196,7 @@ public class HudPopup : MonoBehaviour
 			mTrans.localPosition = lPos2;
 				
 			
-			specialText.enabled = false; // use image now
+			specialText.enabled = true; // use image now
 			Truck.instance.ShowBullseye();	// show individual, do score after, as its +
 			
 			specialText.mainTexture = Resources.Load("Combos/Bullseye", typeof(Texture2D)) as Texture2D;
@@ -203,7 +206,8 @@ public class HudPopup : MonoBehaviour
 		{
 			// The award starts at zero scale; AwardPoints grows it back.
 			mTrans.localScale = Vector3.zero;
-			mTrans.localPosition = worldCoordinates;
+			// Kept at the UI position worked out above, from where AwardPoints flies it.
+			mTrans.localPosition = lPos;
 			
 			// set color to yellow
 			label.color = new Color(0.99f, 0.98f, 0.168f, 1f);
@@ -337,6 +341,8 @@ public class HudPopup : MonoBehaviour
 		if(showing)
 		{
 			StopCoroutine("Cleanup");
+			label.transform.localScale = origSize;
+			label.color = origColor;
 		}
 		
 		showing = true;
@@ -390,6 +396,8 @@ public class HudPopup : MonoBehaviour
 		if(showing)
 		{
 			StopCoroutine("Cleanup");
+			label.transform.localScale = origSize;
+			label.color = origColor;
 		}
 		
 		showing = true;

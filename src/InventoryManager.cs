@@ -643,6 +643,13 @@ public class InventoryManager : MonoBehaviour
     public void ResetInventory(ComsumableType type)
     {
         KeychainPrefs.SetInt(type.ToString(), 0);
+        if (consumableDisplaysNGUI.ContainsKey(type))
+        {
+            foreach (UILabel spriteText in consumableDisplaysNGUI[type])
+            {
+                spriteText.text = "0";
+            }
+        }
         if(inventoryListeners!= null && inventoryListeners.ContainsKey(type))
         {
             foreach(InventoryListener invUpdater in inventoryListeners[type])
@@ -735,6 +742,7 @@ public class InventoryManager : MonoBehaviour
             TransactionType type = TransactionType.IAP;
             
 			AddItemCount(consumable.consumableType, consumable.numberOfConsumables,type);
+			AddItemCount(consumable.consumableType2, consumable.numberOfConsumables2,type);
 
             {
                 ItemBoughtMission.ItemBought item1 = new ItemBoughtMission.ItemBought();

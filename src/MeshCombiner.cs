@@ -32,7 +32,8 @@ public class MeshCombiner : MonoBehaviour {
 		int index = 0;
 		for(int i = 0; i < meshFilters.Length; i++) {
 			
-			if(meshFilters[i].sharedMesh == null)
+			// The parent's own filter is skipped, so a second Combine does not merge its last result.
+			if(meshFilters[i].sharedMesh == null || meshFilters[i].transform == transform)
 				continue;
 			
 			combine[index].mesh = meshFilters[i].sharedMesh;
@@ -43,6 +44,8 @@ public class MeshCombiner : MonoBehaviour {
 			meshFilters[i].renderer.enabled = false;
 		}
 		
+		// Only the filled entries are combined; a child without a mesh leaves none.
+		System.Array.Resize(ref combine, index);
 		transform.GetComponent<MeshFilter>().mesh = new Mesh();
 		transform.GetComponent<MeshFilter>().mesh.CombineMeshes(combine);
 		renderer.material = meshFilters[1].renderer.sharedMaterial;

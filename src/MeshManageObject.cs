@@ -48,8 +48,9 @@ public class MeshManageObject : MonoBehaviour {
 	{
 		if(filter != null && filter.mesh != null)
 		{
-			Debug.Log("MeshManageObject destroying mesh " + meshName + ", object "+name);
-			Destroy(filter.mesh);
+			// Only this object's reference goes; the mesh may be the cached copy others share.
+			Debug.Log("MeshManageObject releasing mesh " + meshName + ", object "+name);
+			filter.mesh = null;
 		}
 	}
 }

@@ -149,8 +149,16 @@ public static class NumberConverter
             delegate(object input)
             {
                 // Convert.ToInt64 rounds to the nearest integer with ties to even, so 2.5 gives 2
-                // and 3.5 gives 4.
-                return System.Convert.ToInt64((double) input);
+                // and 3.5 gives 4. long.MaxValue rounds up to 2^63 as a double, so 2^63 passes
+                // the bound and overflows here.
+                try
+                {
+                    return System.Convert.ToInt64((double) input);
+                }
+                catch (OverflowException)
+                {
+                    return null;
+                }
             }));
 
         // The bounds are compared as doubles: ulong.MinValue and ulong.MaxValue are boxed to
@@ -162,7 +170,16 @@ public static class NumberConverter
             ulong.MaxValue,
             delegate(object input)
             {
-                return System.Convert.ToUInt64((double) input);
+                // ulong.MaxValue rounds up to 2^64 as a double, so 2^64 passes the bound and
+                // overflows here.
+                try
+                {
+                    return System.Convert.ToUInt64((double) input);
+                }
+                catch (OverflowException)
+                {
+                    return null;
+                }
             }));
 
         converters.Add(IntDownConverter<double>(

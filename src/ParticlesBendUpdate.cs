@@ -93,13 +93,13 @@ public class ParticlesBendUpdate : MonoBehaviour {
 				// Turn and TurnAndHill scale by straight-line distance to the camera, Hill by the
 				// x gap only. E.g. cStr 0.01, dist 20, modifier 1 adds 0.2 on y.
 				if(TurningManager.action == TurningManager.CurrentAction.Turn)
-					cache = cachePosition + new Vector3(0, 0, TurningManager.cStr) * Vector3.Distance(cachePosition, camTransform.position) * modifier;
+					cache = cachePosition + new Vector3(0, 0, TurningManager.cStr) * Vector3.Distance(globalCache, camTransform.position) * modifier;
 			
 				else if(TurningManager.action == TurningManager.CurrentAction.Hill)
 					cache = cachePosition + new Vector3(0, TurningManager.cStr, 0) * dist * modifier;
 			
 				else if(TurningManager.action == TurningManager.CurrentAction.TurnAndHill)
-					cache = cachePosition + new Vector3(0, TurningManager.cStr, TurningManager.cStr) * Vector3.Distance(cachePosition, camTransform.position) * modifier;
+					cache = cachePosition + new Vector3(0, TurningManager.cStr, TurningManager.cStr) * Vector3.Distance(globalCache, camTransform.position) * modifier;
 			}
 			//**update postion based on global or local
 			if(localSpace == false){

@@ -91,8 +91,8 @@ public class SceneManager : Singleton<SceneManager>
     {
         if (m_currentAsync != null)
         {
-            // AsyncOperation.progress runs from 0 to 1, so the slider receives 0 to 100.
-            loadingSlider.sliderValue = m_currentAsync.progress * 100;
+            // AsyncOperation.progress runs from 0 to 1, as the slider's value does.
+            loadingSlider.sliderValue = m_currentAsync.progress;
         }
 
         // On Android both Escape, which the back key sends, and Backspace trigger the exit flow.
@@ -114,9 +114,9 @@ public class SceneManager : Singleton<SceneManager>
     }
     void LoadToScene(SceneType type, bool beShowLoading)
     {
-        // A load already in progress makes further requests return, so only one async load runs at
-        // a time.
-        if (m_currentAsync != null)
+        // A load already in progress, or one waiting to start while the panel shows, makes further
+        // requests return, so only one async load runs at a time.
+        if (m_currentAsync != null || loadingPanel.gameObject.activeSelf)
         {
             return;
         }

@@ -73,9 +73,8 @@ public class SettingPanel : MonoBehaviour
 
     void OnClickMusic(GameObject go)
     {
-        // The toggle follows whether music is actually playing, while the label follows
-        // MusicEnabled; the two can differ.
-        if (SoundManager.instance.musicSource.isPlaying)
+        // The toggle follows MusicEnabled, as the label does.
+        if (SoundManager.instance.MusicEnabled())
         {
             SoundManager.instance.SetMusicEnabled(false);
 			Debug.LogError("Turn music off!");

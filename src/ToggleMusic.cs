@@ -57,9 +57,8 @@ public class ToggleMusic : MonoBehaviour {
 	{
 		if (myType == ToggleType.Music)
 		{
-			// Music uses the audio source's playing state rather than MusicEnabled, so a paused
-			// source counts as off.
-			if (SoundManager.instance.musicSource.isPlaying) 
+			// Follows MusicEnabled, as the slash does in InitButton.
+			if (SoundManager.instance.MusicEnabled())
 			{
 				SoundManager.instance.SetMusicEnabled (false);
 				slash.enabled = true; 

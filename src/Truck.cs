@@ -127,9 +127,8 @@ public class Truck : MonoBehaviour
 		moveVector = myTransform.position;
 		// Published before the move, so readers see the position at the start of this frame.
 		s_v3TruckPosition = moveVector;
-		// Reads GameParameters.truckSpeed directly, so currentSpeed (zeroed by ResetPosition) does
-		// not pause movement here.
-		moveVector.x += GameParameters.truckSpeed * Time.deltaTime;
+		// currentSpeed is zeroed by ResetPosition while the road tiles rebuild.
+		moveVector.x += currentSpeed * Time.deltaTime;
 		myTransform.position = moveVector;
 	}
 	

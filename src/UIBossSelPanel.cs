@@ -99,9 +99,9 @@ public class UIBossSelPanel : MonoBehaviour {
 	}
 	public void OnClickSupperBossStart()
 	{
-		// Stamina is taken before the ruby check, so a player short of rubies still spends stamina
-		// and then sees the no-money panel.
-		if(LevelSelectPanel.Instance.XiaoHaoTili()){
+		// Stamina is taken only when the rubies suffice, so a player short of rubies keeps it and
+		// sees the no-money panel.
+		if(InventoryManager.GetConsumableCount(InventoryManager.ComsumableType.Bucks) < 100 || LevelSelectPanel.Instance.XiaoHaoTili()){
 			var rubyCounts = InventoryManager.GetConsumableCount(InventoryManager.ComsumableType.Bucks);
 			if(rubyCounts >= 100){
 				normalBtn.SetActive(false);

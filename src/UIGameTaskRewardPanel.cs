@@ -147,7 +147,7 @@ public class UIGameTaskRewardPanel : MonoBehaviour
 				Singleton<LevelTaskHolder>.GetInstance.SetLevelState (nextId [0], nextId [1], LevelState.Open);
 			}
 			//	显示奖励界面
-			ShowTaskPanelOnSucess((int)thatTask.DropItemType, thatTask.DropItemNums, toDropItem); // 关卡解锁时 且激活下关卡
+			ShowTaskPanelOnSucess(thatTask != null ? (int)thatTask.DropItemType : 0, thatTask != null ? thatTask.DropItemNums : 0, toDropItem); // 关卡解锁时 且激活下关卡
 			// Overrides the "win_title" set inside ShowTaskPanelOnSucess, so this call must come
 			// after it.
 			TitleSprite.spriteName = "renwu";

@@ -75,9 +75,7 @@ public class UILoginTaskPanel : MonoBehaviour {
 							DateTime lastRewardSpan=new DateTime(lastGetRewardTime);
 							Debug.Log("上次领取时间为"+lastRewardSpan);
 							int temploops = KeychainPrefs.GetInt("lastGetLoginRewardDayLoop");
-							// Comparing DayOfYear alone means the same day in a later year counts
-							// as already claimed.
-							if(lastRewardSpan<serverSpan&&lastRewardSpan.DayOfYear!=serverSpan.DayOfYear&&temploops<LoginTask[0].Loops){
+							if(lastRewardSpan<serverSpan&&lastRewardSpan.Date!=serverSpan.Date&&temploops<LoginTask[0].Loops){
 								// The day is read from PlayerPrefs here but written to
 								// KeychainPrefs in UIInit.
 								int totalDays = PlayerPrefs.GetInt ("lastGetLoginRewardDay");
@@ -123,7 +121,7 @@ public class UILoginTaskPanel : MonoBehaviour {
 						DateTime lastRewardSpan=new DateTime(lastGetRewardTime);
 						Debug.Log("上次领取时间为"+lastRewardSpan);
 						int temploops = KeychainPrefs.GetInt("lastGetLoginRewardDayLoop");
-						if(lastRewardSpan<serverSpan&&lastRewardSpan.DayOfYear!=serverSpan.DayOfYear&&temploops<LoginTask[0].Loops){
+						if(lastRewardSpan<serverSpan&&lastRewardSpan.Date!=serverSpan.Date&&temploops<LoginTask[0].Loops){
 							int totalDays = PlayerPrefs.GetInt ("lastGetLoginRewardDay");
 							if(totalDays>0){
 								CurrDays=totalDays;

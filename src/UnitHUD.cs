@@ -44,8 +44,9 @@ public class UnitHUD : MonoBehaviour {
         }
         else
         {
+            // Shown as last seen: LateUpdate changes them only when the visibility changes.
             foreach (UIWidget w in widgets)
-                w.enabled = true;
+                w.enabled = mVisible;
         }
     }
 

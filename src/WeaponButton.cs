@@ -41,6 +41,10 @@ public class WeaponButton : InventoryListener {
         }
     }
 
+    void OnDestroy() {
+        InventoryManager.instance.UnregisterInventoryListener(consumableType, this);
+    }
+
     public override void UpdateInventory(int count) {
         try {
             // Resets the scale so a throb in progress does not leave the button enlarged when

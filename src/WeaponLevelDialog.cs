@@ -142,6 +142,11 @@ public class WeaponLevelDialog : Dialog {
       }
       DisableLevelsStuff();
     } else {
+      // Back on after a generic dialog turned them off.
+      lvl1Group.SetActiveRecursively(true);
+      lvl2Group.SetActiveRecursively(true);
+      lvl3Group.SetActiveRecursively(true);
+      lvl4Group.SetActiveRecursively(true);
 		bodyLabel.cachedTransform.localPosition = initDescriptionPos;
       int currentLevel = weapon.GetCurrentLevel();
       // For example, at current level 2 newLevel becomes 3.
@@ -308,9 +313,10 @@ public class WeaponLevelDialog : Dialog {
     // The counter resets for each call, so StarStamped counts only this animation.
     starsToAnimate = stars.Length;
     starsStamped = 0;
+    // The tweens of an earlier animation go before new ones are added.
+    CleanupStars(stars);
     foreach (var s in stars) {
       s.enabled = false;
-      // Adds new tween components on every call.
       var ts = s.gameObject.AddComponent<TweenScale>();
       ts.method = UITweener.Method.EaseIn;
       ts.enabled = false;

@@ -50,4 +50,5 @@ public static class DCVirtualCurrency
 public static class DCLevels
 {
     public static void complete(string levelId) { DCAgent.Record("level.complete", levelId); }
+    public static void fail(string levelId, string failPoint) { DCAgent.Record("level.fail", levelId, failPoint); }
 }

@@ -298,6 +298,11 @@ namespace UnityEngine
             foreach (Coroutine co in Engine.coroutines.Where(c => c.owner == this && c.methodName == methodName).ToArray()) co.Stop();
         }
 
+        public void StopCoroutine(IEnumerator routine)
+        {
+            foreach (Coroutine co in Engine.coroutines.Where(c => c.owner == this && c.routine == routine).ToArray()) co.Stop();
+        }
+
         public void StopAllCoroutines()
         {
             foreach (Coroutine co in Engine.coroutines.Where(c => c.owner == this).ToArray()) co.Stop();
@@ -368,6 +373,7 @@ namespace UnityEngine
     {
         internal readonly MonoBehaviour owner;
         internal readonly string methodName;
+        internal readonly IEnumerator routine;
         private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         private object waitFor;
         private float resumeAt;
@@ -377,6 +383,7 @@ namespace UnityEngine
         {
             this.owner = owner;
             this.methodName = methodName;
+            this.routine = routine;
             stack.Push(routine);
         }
 

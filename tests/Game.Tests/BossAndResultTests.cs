@@ -46,6 +46,7 @@ public class BossTests
         Play.Click("btnSuperBossStart");
         Assert.Equal("钻石不足请充值！", Play.Text("lblNoMoney"));
         Assert.Equal(99, Play.Count(Item.Bucks));
+        Assert.Equal(10, Play.Count(Item.Tili));
         KeychainPrefs.SetInt("Bucks", 100);
         Play.Click("btnSuperBossStart");
         Engine.Step(1f);
@@ -70,6 +71,20 @@ public class BossTests
         Assert.Equal("持续回血，燃烧效果可以阻止其恢复生命", Play.Text("lblBossPauseSkill"));
         Assert.Equal("skin_piece_1", Play.Get<UISprite>("PauseDrop3/Icon").spriteName);
         Assert.Equal("2", Play.Text("PauseDrop2/Text"));
+        List<BossDrop> drops = BossDataManager.Instance.GetAllBossDropItem();
+        BossDrop third = drops[2];
+        drops.Remove(third);
+        try
+        {
+            Play.Click("btnResume");
+            Play.Click("btnPause");
+            Assert.Equal("2", Play.Text("PauseDrop2/Text"));
+            Assert.Null(Host.Find("PauseDrop3"));
+        }
+        finally
+        {
+            drops.Add(third);
+        }
     }
 
     [Fact]
@@ -190,6 +205,7 @@ public class LevelResultTests
         PlayLevel("Level_0_0");
         Lose();
         Assert.Equal("shibaibiao", Play.Get<UISprite>("Title").spriteName);
+        Assert.Contains("level.fail|0-0|Fail", DCAgent.events);
         Assert.NotNull(Host.Find("btnSkipLevel"));
         Play.Click("btnRetry");
         Engine.Step(1f);

@@ -168,6 +168,7 @@ public class LevelSelectTests
         Engine.Step(0.2f);
         SceneManager.GetInstance.LoadToScene(SceneType.SceneType_LevelSelect);
         Assert.NotNull(Host.Find("LoadingPanel"));
+        Assert.InRange(Play.Get<UISlider>("LoadingSlider").sliderValue, 0.5f, 1f);
         Engine.Step(1);
         Assert.Equal("ChaseScene", Application.loadedLevelName);
         Assert.Null(Host.Find("LoadingPanel"));

@@ -125,6 +125,9 @@ public class MeshTests
         Assert.Equal(new[] { new Vector3(1, 0, 0), new Vector3(2, 0, 0), new Vector3(1, 5, 0), new Vector3(2, 5, 0) }, mesh.vertices);
         Assert.Equal(new[] { 0, 1, 0, 2, 3, 2 }, mesh.triangles);
         Assert.False(a.renderer.enabled);
+        parent.GetComponent<MeshCombiner>().Combine();
+        Assert.Equal(mesh.vertices, parent.GetComponent<MeshFilter>().mesh.vertices);
+        Assert.True(parent.renderer.enabled);
     }
 
     [Fact]
@@ -141,6 +144,9 @@ public class MeshTests
         second.Activate();
         Assert.Same(first.filter.mesh, second.filter.mesh);
         Assert.Same(MeshMemManager.instance.GetMeshReference("Quad"), first.filter.mesh);
+        second.Deactivate();
+        Engine.Frame();
+        Assert.True(first.filter.mesh != null);
         UnityEngine.Object.Destroy(first.gameObject);
         Engine.Frame();
         Assert.Null(MeshMemManager.instance.GetMeshReference("Quad"));
@@ -279,9 +285,16 @@ public class PanelHelperTests
         target.transform.position = Truck.instance.transform.position + new Vector3(0f, 0f, 6f);
         UnitHUD hud = new GameObject("UnitHud").AddComponent<UnitHUD>();
         hud.target = target.transform;
+        UILabel text = Build.Label("Text", hud.gameObject);
         hud.Activate(true);
         Engine.Frame();
         Assert.Equal(0f, hud.transform.position.z);
+        target.transform.position += new Vector3(0f, 1000f, 0f);
+        Engine.Frame();
+        hud.Activate(false);
+        hud.Activate(true);
+        Engine.Frame();
+        Assert.False(text.enabled);
         UnityEngine.Object.Destroy(target);
         Engine.Step(0.1f);
         Assert.True(hud == null);

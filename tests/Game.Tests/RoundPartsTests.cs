@@ -40,8 +40,12 @@ public class HudPopupTests
     {
         HudPopup popup = MakePopup();
         int score = GameController.instance.score;
-        popup.Show(Vector3.zero, "+50x");
-        Assert.Equal("+50x", popup.label.text);
+        Vector3 world = new Vector3(3f, 2f, 5f);
+        Vector3 expected = SceneManager.GetInstance.UICamera.ViewportToWorldPoint(GameController.instance.mainGameCamera.WorldToViewportPoint(world));
+        Assert.Equal(new Vector3(expected.x, expected.y, 0f), popup.Show(world, "+40x"));
+        popup.Show(world, "+10x");
+        Assert.Equal("+10x", popup.label.text);
+        Assert.Equal(Vector3.one * 2f, popup.label.transform.localScale);
         Engine.Step(1.6f);
         Assert.InRange(GameController.instance.score - score, 50, 70);
     }
@@ -52,8 +56,10 @@ public class HudPopupTests
         HudPopup popup = MakePopup();
         popup.Show(Vector3.zero, "Critical!");
         Assert.Equal("Critical", popup.specialText.mainTexture.name);
+        Assert.True(popup.specialText.enabled);
         popup.Show(Vector3.zero, "Bullseye!");
         Assert.Equal("Bullseye", popup.specialText.mainTexture.name);
+        Assert.True(popup.specialText.enabled);
         Assert.Equal("Bullseye", Play.Get<UITexture>("ComboTexture").mainTexture.name);
         Engine.Step(1.1f);
         Assert.False(Play.Get<UITexture>("ComboTexture").enabled);
@@ -79,6 +85,7 @@ public class UpgradeTests
         GrenadeUpgrade upgrade = GrenadeUpgradeManager.instance.GetGrenadeUpgrade(Weapon.TNTs);
         Assert.Equal(0, upgrade.GetCurrentLevel());
         Assert.Equal("+749 XP", Play.Text("lblXP"));
+        Assert.Equal(1, upgrade.KillsNeededToLevel());
         Kill(1);
         Assert.Equal(1, upgrade.GetCurrentLevel());
         Assert.Equal(1, KeychainPrefs.GetInt("GrenadeUpgrade.TNTs.Level"));
@@ -115,6 +122,8 @@ public class UpgradeTests
         Build.Set(display, "filledStars", stars);
         UISprite ring2 = Build.Sprite("Ring2", go);
         Build.Set(display, "radialProgress2", ring2);
+        UISlider bar = Build.Comp<UISlider>("Bar", go);
+        Build.Set(display, "killsProgressBar", bar);
         go.SetActive(true);
         Engine.Frame();
         Assert.Equal("Level 2: more damage", Play.Text("UpgradeDisplay/Desc"));
@@ -122,6 +131,8 @@ public class UpgradeTests
         Assert.Equal(Color.red, price.color);
         Assert.Equal(new[] { true, false, false, false }, System.Array.ConvertAll(stars, s => s.enabled));
         Assert.Equal(0.5f, ring2.fillAmount);
+        Assert.True(bar.gameObject.activeSelf);
+        Assert.Equal(0.5f, bar.sliderValue);
     }
 
     [Fact]
@@ -129,10 +140,13 @@ public class UpgradeTests
     {
         Round.Start();
         Kill(750);
+        WeaponLevelDialog.instance.ShowWeaponDialog(Weapon.Bucks, false, false);
+        Play.Click("WeaponLevelDialog_ok");
         EnemyManager.instance.AddPendingUnlock(Weapon.TNTs);
         EnemyManager.instance.StartCoroutine(EnemyManager.instance.PlayUnlockLevelDialogs());
         Assert.Equal("UNLOCKED!", Play.Text("WeaponLevelDialog/SubTitle"));
         Assert.Equal("WeaponSlot_3", Play.Get<UISprite>("WeaponLevelDialog/WeaponIcon").spriteName);
+        Assert.NotNull(Host.Find("WeaponLevelDialog/Level1Group/Bar"));
         Assert.True(EnemyManager.instance.pauseBearMovement);
         GrenadeManager.instance.SwitchWeapon(Weapon.Molotov);
         Play.Click("WeaponLevelDialog_yes");

@@ -167,6 +167,9 @@ public class WeaponButtonTests
         Assert.Equal(300, Play.Count(Item.Coins));
         Assert.Equal(Weapon.Molotov, GrenadeManager.instance.CurrentWeapon);
         Assert.Null(Host.Find("BuyWeaponPanel"));
+        ConsumableItem pack = new ConsumableItem { consumableType = Item.Bombs, numberOfConsumables = 5, consumableType2 = Item.Nukes, numberOfConsumables2 = 2 };
+        InventoryManager.instance.PurchaseItem(pack, InventoryManager.PurchaseType.InGameCurrency);
+        Assert.Equal(2, Play.Count(Item.Nukes));
     }
 }
 
@@ -188,6 +191,11 @@ public class CrateTests
         Assert.Equal("WeaponSlot_1", Play.Get<UISprite>("PreviewRight/Icon").spriteName);
         MissionManager.Singleton.SaveActiveMissionsProgress();
         Assert.Equal(3, KeychainPrefs.GetInt("Mission.ItemsCollected"));
+        popup.MoveCrateSprite(Weapon.Molotov, 2, Vector3.zero, Vector3.zero, Vector3.one, true, Item.Molotovs);
+        popup.Reset();
+        Engine.Step(6f);
+        Assert.Equal(3, Play.Count(Item.Molotovs));
+        Assert.False(popup.crateSprite.enabled);
     }
 
     [Fact]

@@ -34,9 +34,15 @@ public class SoundAndQuitTests
         Assert.Equal("关", Play.Text("SettingSoundText"));
         Assert.True(Play.Get<AudioSource>("Enemy1").mute);
         Assert.False(Play.Get<AudioSource>("Truck").isPlaying);
+        SoundManager.instance.musicSource.Stop();
         Play.Click("btnToggleMusic");
         Assert.False(SoundManager.instance.MusicEnabled());
         Assert.True(Play.Get<UISprite>("btnToggleMusic/Slash").enabled);
+        Play.Click("btnSettingMusic");
+        SoundManager.instance.musicSource.Stop();
+        Play.Click("btnSettingMusic");
+        Assert.False(SoundManager.instance.MusicEnabled());
+        Assert.Equal("关", Play.Text("SettingMusicText"));
         Play.Click("btnToggleSounds");
         Assert.True(SoundManager.instance.SoundEnabled());
         Assert.False(Play.Get<AudioSource>("Enemy1").mute);

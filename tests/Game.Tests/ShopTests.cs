@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 using Item = InventoryManager.ComsumableType;
@@ -83,6 +84,10 @@ public class ShopTests
         Assert.Equal("WeaponSlot_3", Play.Get<UISprite>("0gift_1/Item2").spriteName);
         Assert.Equal("10", Play.Text("0gift_1/Item2/Label"));
         Assert.Null(Host.Find("1gift_2/Item2"));
+        Assert.Null(Host.Find("1gift_2/Item3"));
+        int nukes = Play.Count(Item.Nukes);
+        GiftShopDataManager.Instance.SendItemToPlayer(new GiftShopData(new List<object> { 509L, "x", "gift_3", 5L, 1L, 5L, 2L, "null", "null", 0L, 1.0 }));
+        Assert.Equal(nukes + 3, Play.Count(Item.Nukes));
         int tnts = Play.Count(Item.TNTs);
         Play.Paid(() => Play.Click("0gift_1/btnBuyGift"));
         Engine.Frame();
