@@ -47,14 +47,14 @@ public class GrenadeUpgrade : MonoBehaviour
 	{
 		// Index i holds the info for level i + 1, so level 0 has no entry and means no upgrade is
 		// applied.
-		levels = new List<UpgradeInfo>(4);
+		levels = new List<UpgradeInfo>(GrenadeUpgradeManager.WEAPON_LEVELS);
 		levels.Add(Level1);
 		levels.Add(Level2);
 		levels.Add(Level3);
 		levels.Add(Level4);
 		// Missing prefs read as 0, so a fresh install starts at level 0 with no kills.
-		currentLevel = GetIntPref("Level");
-		currentLevelKills = GetIntPref("LevelKills");
+		currentLevel = GetIntPref(LEVEL_KEY);
+		currentLevelKills = GetIntPref(LEVEL_KILLS_KEY);
 	}
 	public void Increment()
 	{
@@ -69,13 +69,13 @@ public class GrenadeUpgrade : MonoBehaviour
 				currentLevel++;
 				// Kills arrive one at a time, so none are lost when the count restarts at 0.
 				currentLevelKills = 0;
-				SetIntPref("Level", currentLevel);
+				SetIntPref(LEVEL_KEY, currentLevel);
 				LifetimeStatsTracker.instance.LogLifetimeEvent("WeapLvl_" + grenadeType + "_" + currentLevel, true);
 				Hud.instance.previewButtonLeft.ActivateAndLeaveUp(grenadeType, false, true);
 			}
 			// The kill count is saved on every call, so progress survives a crash between
 			// level-ups.
-			SetIntPref("LevelKills", currentLevelKills);
+			SetIntPref(LEVEL_KILLS_KEY, currentLevelKills);
 		}
 	}
 	public UpgradeInfo GetCurrentUpgradeInfo()
@@ -104,7 +104,7 @@ public class GrenadeUpgrade : MonoBehaviour
 		{
 			return null;
 		}
-		return (float)currentLevelKills / 750f;
+		return currentLevelKills / 750f;
 	}
 	/// <summary>
 	/// The getters below fall back to neutral values (multiplier 1, bonus 0) at level 0.
@@ -151,12 +151,12 @@ public class GrenadeUpgrade : MonoBehaviour
 	}
 	private int GetIntPref(string subKey, int defaultValue = 0)
 	{
-		string key = "GrenadeUpgrade." + grenadeType + "." + subKey;
+		string key = BASE_KEY + "." + grenadeType + "." + subKey;
 		return KeychainPrefs.GetInt(key, defaultValue);
 	}
 	private void SetIntPref(string subKey, int value)
 	{
-		string key = "GrenadeUpgrade." + grenadeType + "." + subKey;
+		string key = BASE_KEY + "." + grenadeType + "." + subKey;
 		KeychainPrefs.SetInt(key, value);
 	}
 	/// <summary>
@@ -165,8 +165,8 @@ public class GrenadeUpgrade : MonoBehaviour
 	/// </summary>
 	public void Reset()
 	{
-		SetIntPref("Level", 0);
-		SetIntPref("LevelKills", 0);
+		SetIntPref(LEVEL_KEY, 0);
+		SetIntPref(LEVEL_KILLS_KEY, 0);
 		currentLevel = 0;
 		currentLevelKills = 0;
 	}

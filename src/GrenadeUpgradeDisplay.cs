@@ -54,12 +54,12 @@ public class GrenadeUpgradeDisplay : MonoBehaviour
 		upgrade = GrenadeUpgradeManager.instance.GetGrenadeUpgrade(grenadeType);
 		if (upgrade != null)
 		{
-			NGUITools.SetActiveChildren(base.gameObject, true);
+			NGUITools.SetActiveChildren(gameObject, true);
 			UpdateDisplay();
 		}
 		else
 		{
-			NGUITools.SetActiveChildren(base.gameObject, false);
+			NGUITools.SetActiveChildren(gameObject, false);
 		}
 	}
 	public GrenadeUpgrade GetUpgradeDetails()
@@ -86,7 +86,7 @@ public class GrenadeUpgradeDisplay : MonoBehaviour
 	}
 	public void UpdatePriceLabelColors()
 	{
-		if (!(unlockLevelPrice != null))
+		if (unlockLevelPrice == null)
 		{
 			return;
 		}
@@ -138,8 +138,8 @@ public class GrenadeUpgradeDisplay : MonoBehaviour
 	}
 	public bool isMaxedOut()
 	{
-		// A missing upgrade counts as maxed. 4 matches GrenadeUpgradeManager.WEAPON_LEVELS.
-		return (upgrade != null) ? (upgrade.GetCurrentLevel() >= 4) : true;
+		// A missing upgrade counts as maxed.
+		return (upgrade != null) ? (upgrade.GetCurrentLevel() >= GrenadeUpgradeManager.WEAPON_LEVELS) : true;
 	}
 	public void UpdateDisplay()
 	{
@@ -200,7 +200,7 @@ public class GrenadeUpgradeDisplay : MonoBehaviour
 				}
 				// Star i is lit when the level is above i, so level 2 lights stars 0 and 1. The
 				// length check allows fewer than four sprites.
-				for (int i = 0; i < 4; i++)
+				for (int i = 0; i < GrenadeUpgradeManager.WEAPON_LEVELS; i++)
 				{
 					if (filledStars.Length >= i + 1 && filledStars[i] != null)
 					{
@@ -217,7 +217,7 @@ public class GrenadeUpgradeDisplay : MonoBehaviour
 		}
 		else
 		{
-			NGUITools.SetActiveChildren(base.gameObject, false);
+			NGUITools.SetActiveChildren(gameObject, false);
 		}
 		if (upgrade == null && killsProgressBar != null)
 		{

@@ -68,7 +68,7 @@ public class GrenadeUpgradeManager : MonoBehaviour
 	{
 		GrenadeUpgrade grenadeUpgrade = GetGrenadeUpgrade(grenadeType);
 		// Types with no upgrade and no remap are ignored, including the XP popup.
-		if (!(grenadeUpgrade == null))
+		if (grenadeUpgrade != null)
 		{
 			if (Hud.instance != null)
 			{
