@@ -22,7 +22,7 @@ public class CrateItemPopup : MonoBehaviour
 
 	public void PlayAmmoSound()
 	{
-		SoundManager.instance.PlaySoundFromResources("Sounds/Game/SndGame_ammo_add", base.audio, false, 1f, false, false, 1f);
+		SoundManager.instance.PlaySoundFromResources("Sounds/Game/SndGame_ammo_add", audio, false, 1f, false, false, 1f);
 	}
 
 	private void Awake()
@@ -143,7 +143,7 @@ public class CrateItemPopup : MonoBehaviour
 			Vector3 rubyWidgetPos = Hud.instance.hudCamera.WorldToScreenPoint(Hud.instance.rubyWidget.transform.position);
 			// Example: a ruby widget at x 600 on a 1200 wide screen gives 0.5, so z becomes -2.5 +
 			// 2.5 = 0.
-			float percentWidth = rubyWidgetPos.x / (float)Screen.width;
+			float percentWidth = rubyWidgetPos.x / Screen.width;
 			tweenPos.to.y += 4f;
 			tweenPos.to.z = -2.5f + 5f * percentWidth;
 		}
@@ -167,9 +167,9 @@ public class CrateItemPopup : MonoBehaviour
 		GrenadeManager.instance.CollectGrenade(grenadeObj);
 		// The temporary tweens and spin are removed and scale restored so the pooled grenade is
 		// reused in its normal state.
-		UnityEngine.Object.Destroy(tweenPos);
-		UnityEngine.Object.Destroy(tweenScale);
-		UnityEngine.Object.Destroy(weaponSpin);
+		Destroy(tweenPos);
+		Destroy(tweenScale);
+		Destroy(weaponSpin);
 		grenadeObj.transform.localScale = Vector3.one;
 		ItemCollectMission.ItemCollect collect = default(ItemCollectMission.ItemCollect);
 		collect.Type = weapon;
@@ -201,7 +201,7 @@ public class CrateItemPopup : MonoBehaviour
 		if (weapon == GrenadeManager.GrenadeType.Bucks)
 		{
 			Vector3 rubyWidgetPos = Hud.instance.hudCamera.WorldToScreenPoint(Hud.instance.rubyWidget.transform.position);
-			float percentWidth = rubyWidgetPos.x / (float)Screen.width;
+			float percentWidth = rubyWidgetPos.x / Screen.width;
 			tweenPos.to.y += 4f;
 			tweenPos.to.z = -2.5f + 5f * percentWidth;
 		}
@@ -225,9 +225,9 @@ public class CrateItemPopup : MonoBehaviour
 		AfterWeaponAnimation(weapon, rightSide, countToAdd, weaponConsumableToAdd);
 		grenadeObj.alreadyCollected = false;
 		GrenadeManager.instance.CollectGrenade(grenadeObj);
-		UnityEngine.Object.Destroy(tweenPos);
-		UnityEngine.Object.Destroy(tweenScale);
-		UnityEngine.Object.Destroy(weaponSpin);
+		Destroy(tweenPos);
+		Destroy(tweenScale);
+		Destroy(weaponSpin);
 		grenadeObj.transform.localScale = Vector3.one;
 	}
 
@@ -237,21 +237,21 @@ public class CrateItemPopup : MonoBehaviour
 		// local to it.
 		PopupCrate.instance.transform.parent = Truck.instance.grenadeSpawnPoint;
 		PopupCrate.instance.transform.localPosition = worldPos;
-		TweenPosition component = PopupCrate.instance.gameObject.GetComponent<TweenPosition>();
-		TweenScale component2 = PopupCrate.instance.gameObject.GetComponent<TweenScale>();
+		TweenPosition moveTween = PopupCrate.instance.gameObject.GetComponent<TweenPosition>();
+		TweenScale growTween = PopupCrate.instance.gameObject.GetComponent<TweenScale>();
 		crateSpin = PopupCrate.instance.gameObject.GetComponent<Spin>();
-		component.duration = 0.8f;
-		component.from = PopupCrate.instance.transform.localPosition;
-		component.to = new Vector3(0f, 1.7f, 0f);
-		component.ResetToBeginning();
-		component2.duration = 0.8f;
-		component2.from = Vector3.zero;
-		component2.to = Vector3.one;
-		component2.ResetToBeginning();
+		moveTween.duration = 0.8f;
+		moveTween.from = PopupCrate.instance.transform.localPosition;
+		moveTween.to = new Vector3(0f, 1.7f, 0f);
+		moveTween.ResetToBeginning();
+		growTween.duration = 0.8f;
+		growTween.from = Vector3.zero;
+		growTween.to = Vector3.one;
+		growTween.ResetToBeginning();
 		PopupCrate.instance.Show();
-		component.Play(true);
-		component2.Play(true);
-		return component.duration;
+		moveTween.Play(true);
+		growTween.Play(true);
+		return moveTween.duration;
 	}
 
 	private float Tween3DObjIntoPosition(Transform obj, Vector3 worldPos)
@@ -259,17 +259,17 @@ public class CrateItemPopup : MonoBehaviour
 		obj.parent = Truck.instance.grenadeSpawnPoint;
 		obj.localPosition = worldPos;
 		obj.localScale = Vector3.zero;
-		TweenPosition component = obj.GetComponent<TweenPosition>();
-		TweenScale component2 = obj.GetComponent<TweenScale>();
-		component.duration = 0.8f;
-		component.from = obj.localPosition;
-		component.to = new Vector3(0f, 1.7f, 0f);
-		component2.duration = 0.8f;
-		component2.from = Vector3.zero;
-		component2.to = Vector3.one;
-		component.Play(true);
-		component2.Play(true);
-		return component.duration;
+		TweenPosition moveTween = obj.GetComponent<TweenPosition>();
+		TweenScale growTween = obj.GetComponent<TweenScale>();
+		moveTween.duration = 0.8f;
+		moveTween.from = obj.localPosition;
+		moveTween.to = new Vector3(0f, 1.7f, 0f);
+		growTween.duration = 0.8f;
+		growTween.from = Vector3.zero;
+		growTween.to = Vector3.one;
+		moveTween.Play(true);
+		growTween.Play(true);
+		return moveTween.duration;
 	}
 
 	public void MoveCrateSprite(GrenadeManager.GrenadeType weapon, int countToAdd, Vector3 worldSpawnPos, Vector3 target1Pos, Vector3 target2Pos, bool rightSide, InventoryManager.ComsumableType weaponConsumableToAdd)
@@ -307,15 +307,15 @@ public class CrateItemPopup : MonoBehaviour
 		yield return new WaitForSeconds(timeToShowWeapon);
 		if (weapon == GrenadeManager.GrenadeType.Bucks)
 		{
-			moveOutTween.to = base.transform.InverseTransformPoint(Hud.instance.coinsLabel.transform.position);
+			moveOutTween.to = transform.InverseTransformPoint(Hud.instance.coinsLabel.transform.position);
 		}
 		else if (rightSide)
 		{
-			moveOutTween.to = base.transform.InverseTransformPoint(Hud.instance.rightToolbox.transform.position);
+			moveOutTween.to = transform.InverseTransformPoint(Hud.instance.rightToolbox.transform.position);
 		}
 		else
 		{
-			moveOutTween.to = base.transform.InverseTransformPoint(Hud.instance.leftToolbox.transform.position);
+			moveOutTween.to = transform.InverseTransformPoint(Hud.instance.leftToolbox.transform.position);
 		}
 		// Aims 200 units below the HUD target.
 		moveOutTween.to.y -= 200f;
@@ -346,18 +346,18 @@ public class CrateItemPopup : MonoBehaviour
 		spriteVisuals.transform.localScale = Vector3.zero;
 		// A count of 0 means first find: it triggers the preview button or the pending unlock
 		// instead of the usual equip prompt.
-		int num = NumTimesSeenBefore(weapon);
-		if (num < 2)
+		int timesSeen = NumTimesSeenBefore(weapon);
+		if (timesSeen < 2)
 		{
 			string key = GrenadeManager.IconFor(weapon);
-			KeychainPrefs.SetInt(key + "_seenCrateDrop", num + 1);
+			KeychainPrefs.SetInt(key + "_seenCrateDrop", timesSeen + 1);
 		}
 		PlayAmmoSound();
 		if (weapon == GrenadeManager.GrenadeType.Bucks)
 		{
 			LifetimeStatsTracker.instance.IncrementEarnedRubies(1);
 			RoundStatsTracker.instance.IncrementEarnedRubies(1);
-			if (num == 0)
+			if (timesSeen == 0)
 			{
 				EnemyManager.instance.AddPendingUnlock(GrenadeManager.GrenadeType.Bucks);
 			}
@@ -366,7 +366,7 @@ public class CrateItemPopup : MonoBehaviour
 		{
 			if (rightSide)
 			{
-				if (num == 0)
+				if (timesSeen == 0)
 				{
 					Hud.instance.previewButtonRight.ActivateAndLeaveUp(weapon, false, false);
 				}
@@ -388,7 +388,7 @@ public class CrateItemPopup : MonoBehaviour
 					}
 				}
 			}
-			else if (num == 0)
+			else if (timesSeen == 0)
 			{
 				Hud.instance.previewButtonLeft.ActivateAndLeaveUp(weapon, false, false);
 			}
@@ -398,7 +398,7 @@ public class CrateItemPopup : MonoBehaviour
 			}
 			// Only repeat finds clear the toolbox overrides after 5 seconds; the first-find
 			// preview stays up.
-			if (num != 0)
+			if (timesSeen != 0)
 			{
 				StartCoroutine(CleanupPreviewButton(5f));
 			}
