@@ -57,9 +57,9 @@ public class BossDataManager
 
             DataInit = true;
 
-            TextAsset Gt = (TextAsset)Resources.Load("txt/bossdrop") as TextAsset;
+            TextAsset data = Resources.Load("txt/bossdrop") as TextAsset;
 
-            List<object> arry = Json.Deserialize(Gt.text) as List<object>;
+            List<object> arry = Json.Deserialize(data.text) as List<object>;
 
             if (arry != null)
             {

@@ -38,9 +38,9 @@ public class GiftShopDataManager
         {
             DataInit = true;
 
-            TextAsset Gt = (TextAsset)Resources.Load("txt/giftshop") as TextAsset;
+            TextAsset data = Resources.Load("txt/giftshop") as TextAsset;
 
-            List<object> arry = Json.Deserialize(Gt.text) as List<object>;
+            List<object> arry = Json.Deserialize(data.text) as List<object>;
 
             if (arry != null)
             {

@@ -19,9 +19,9 @@ public class TreasureDataManager
         {
             DataInit = true;
 
-            TextAsset Gt = (TextAsset)Resources.Load("txt/treasure") as TextAsset;
+            TextAsset data = Resources.Load("txt/treasure") as TextAsset;
 
-            List<object> arry = Json.Deserialize(Gt.text) as List<object>;
+            List<object> arry = Json.Deserialize(data.text) as List<object>;
 
             if (arry != null)
             {
