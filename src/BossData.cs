@@ -156,11 +156,11 @@ public class BossDataManager
                 modNums = 2;
             }
 
-            InventoryManager.TransactionType trnaType = modNums == 1 ? InventoryManager.TransactionType.EarnedBossLevel : InventoryManager.TransactionType.BossDoubleDrop;
+            InventoryManager.TransactionType transType = modNums == 1 ? InventoryManager.TransactionType.EarnedBossLevel : InventoryManager.TransactionType.BossDoubleDrop;
 
             for (int i = 0, count = bossDropItem.Count; i < count; i++)
             {
-                InventoryManager.instance.AddItemCount((GrenadeManager.GrenadeType)(bossDropItem[i].DropItemId), bossDropItem[i].DropItemNums * modNums, trnaType);
+                InventoryManager.instance.AddItemCount((GrenadeManager.GrenadeType)(bossDropItem[i].DropItemId), bossDropItem[i].DropItemNums * modNums, transType);
             }
         }
 

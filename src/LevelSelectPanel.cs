@@ -113,7 +113,7 @@ public class LevelSelectPanel : MonoBehaviour {
 		KeychainPrefs.SetInt(strLastTime, lastTime);
 		KeychainPrefs.SetInt(strNextTime, remainTime);
 		// m_next is the absolute deadline that Update counts down to.
-		ResetReaminTimme();
+		ResetRemainTime();
 		
 		lblTili.text = originalTili+"/"+SYNONIAGameParameters.MaxTiLi;
 		lblOffTime.text = UtilScript.GetTimeformat(remainTime);
@@ -205,7 +205,7 @@ public class LevelSelectPanel : MonoBehaviour {
 		
 	}
 	
-	void ResetReaminTimme()
+	void ResetRemainTime()
 	{
 		m_next = ConvertDateTimeInt(System.DateTime.Now) + remainTime;
 	}
@@ -230,7 +230,7 @@ public class LevelSelectPanel : MonoBehaviour {
 				KeychainPrefs.SetInt(strLastTime, lastTime);
 				KeychainPrefs.SetInt(strNextTime, remainTime);
 				
-				ResetReaminTimme();
+				ResetRemainTime();
 			}
 			lblTili.text = remainTili + "/" + SYNONIAGameParameters.MaxTiLi;
 			return true;
@@ -334,7 +334,7 @@ public class LevelSelectPanel : MonoBehaviour {
 				KeychainPrefs.SetInt(strLastTime, lastTime);
 				KeychainPrefs.SetInt(strNextTime, remainTime);
 			
-				ResetReaminTimme();
+				ResetRemainTime();
 			}
 			
 			this.UpdateTimeText();

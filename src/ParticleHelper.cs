@@ -52,8 +52,8 @@ public class ParticleHelper : MonoBehaviour {
 		
 		if(UpdateBendPos) 
 		{
-			ParticlesBendUpdate PBU = this.gameObject.GetComponent<ParticlesBendUpdate>();
-			PBU.ExecArb();
+			ParticlesBendUpdate bendUpdate = this.gameObject.GetComponent<ParticlesBendUpdate>();
+			bendUpdate.ExecArb();
 		}
 		alreadyActivated = true;
 		// Must come before Play, since particle systems on inactive objects do not emit.

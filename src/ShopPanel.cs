@@ -8,8 +8,8 @@ public class ShopPanel : MonoBehaviour
     public delegate void OnNumChangeDelegate(InventoryManager.ComsumableType type);
     public OnNumChangeDelegate OnNumChange;
 
-    public delegate void OnNotEnoughlegate();
-    public OnNotEnoughlegate OnNotEnough;
+    public delegate void OnNotEnoughDelegate();
+    public OnNotEnoughDelegate OnNotEnough;
 
     void Awake()
     {

@@ -55,18 +55,18 @@ public class TreasureDataManager
     public TreasureData GetRandomItem()
     {
         int rn = UnityEngine.Random.Range(1, 101);
-        rn = SeachRange(TreasureDataList.Count, rn);
+        rn = SearchRange(TreasureDataList.Count, rn);
         return TreasureDataList[rn];
     }
 
-    private int SeachRange(int len, int goal)
+    private int SearchRange(int len, int goal)
     {
         int low = 0;
-        int hight = len - 1;
+        int high = len - 1;
 
-        while (low <= hight)
+        while (low <= high)
         {
-            int mid = (low + hight) / 2;
+            int mid = (low + high) / 2;
             if (TreasureDataList[mid].Percent == goal)
             {
                 return mid;
@@ -84,7 +84,7 @@ public class TreasureDataManager
                 }
                 else
                 {
-                    hight = mid - 1;
+                    high = mid - 1;
                 }
 
             }

@@ -423,9 +423,9 @@ public class Truck : MonoBehaviour
 		}
 	}
 	
-	public void EnableSounds(bool enabl)
+	public void EnableSounds(bool enable)
 	{
-		if(enabl)
+		if(enable)
 		{
 			audio.Play();
 		}

@@ -7,7 +7,7 @@ using System.Collections;
 public class UIDeadManager : MonoBehaviour {
 	public static UIDeadManager Instance;
 	public UISprite deadingSprite;
-	private bool showFag = false;
+	private bool showFlag = false;
 	private float showTime = 1.0f;
 	// Use this for initialization
     public void Awake ()
@@ -18,7 +18,7 @@ public class UIDeadManager : MonoBehaviour {
 	}
 	public void ShowDeadWarring()
 	{
-		showFag = true;
+		showFlag = true;
 		showTime = 5f;
 		deadingSprite.gameObject.SetActive(true);
 		// Stopping by name before starting restarts the 5 second countdown on repeated calls. An
@@ -26,14 +26,14 @@ public class UIDeadManager : MonoBehaviour {
 		StopCoroutine("ShowDeadSprite");
 		StartCoroutine("ShowDeadSprite", showTime);
 	}
-	IEnumerator ShowDeadSprite( float _showtiem)
+	IEnumerator ShowDeadSprite( float seconds)
 	{
-		yield return new WaitForSeconds(_showtiem);
+		yield return new WaitForSeconds(seconds);
 		HideDeadWarring();
 	}
 	public void HideDeadWarring()
 	{				
-		showFag =  false;
+		showFlag =  false;
 		showTime = 0f;
 		deadingSprite.gameObject.SetActive(false);
 	}

@@ -191,7 +191,7 @@ public class UILoginTaskPanel : MonoBehaviour {
 						taskDay [i].IsCurrDay = 0;
 					}
 			}
-			StartCoroutine(WaitSigeAimation());
+			StartCoroutine(WaitSigeAnimation());
 		} else {
 			UILoginTaskObject.SetActive (false);
 		}
@@ -200,7 +200,7 @@ public class UILoginTaskPanel : MonoBehaviour {
 	/// <summary>
 	/// Polls every 0.1 s, so the calendar opens only after SigeAnimationPanel has been dismissed.
 	/// </summary>
-	IEnumerator WaitSigeAimation() {
+	IEnumerator WaitSigeAnimation() {
 		while(SigeInstance.IsPlaySigeAimation)
 		{
 			yield return new WaitForSeconds(0.1f);

@@ -2,10 +2,10 @@ using UnityEngine;
 
 public class UIShowScoreTextcs : MonoBehaviour {
 
-	UILabel thisScoreTextt;
+	UILabel thisScoreText;
 	void Awake()
 	{
-		thisScoreTextt = transform.GetComponent <UILabel>();
+		thisScoreText = transform.GetComponent <UILabel>();
 	}
 
 	/// <summary>
@@ -13,6 +13,6 @@ public class UIShowScoreTextcs : MonoBehaviour {
 	/// </summary>
 	void OnEnable()
 	{
-		thisScoreTextt.text = KeychainPrefs.GetInt ("bestScore").ToString ();
+		thisScoreText.text = KeychainPrefs.GetInt ("bestScore").ToString ();
 	}
 }

@@ -77,10 +77,10 @@ public class UtilScript : MonoBehaviour
         foreach (Transform transform in go.transform)
         {
             GameObject child = transform.gameObject;
-            List<GameObject> donkeybinder = FindChildenWithTag(child, tag);
-            if (0 < donkeybinder.Count)
+            List<GameObject> childMatches = FindChildenWithTag(child, tag);
+            if (0 < childMatches.Count)
             {
-                result.AddRange(donkeybinder);
+                result.AddRange(childMatches);
             }
             if (tag == child.tag)
             {

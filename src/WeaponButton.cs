@@ -70,7 +70,7 @@ public class WeaponButton : InventoryListener {
 
         // Six half-cycles that alternate between growing to 1.3 and shrinking back to 1, each
         // about one second. The lerp factor reaches 1 at the end of each second.
-        for (int _ = 0; _ < 6; _++) {
+        for (int i = 0; i < 6; i++) {
             var startTime = Time.time;
             var target = Vector3.one * 1.3f;
             if (myTransform.localScale.x > 1) {
