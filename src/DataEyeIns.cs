@@ -30,8 +30,6 @@ public class DataEyeIns : MonoBehaviour
             return;
         }
 
-        string eventName = inventoryItemType.ToString();
-
         TransactionTemp att_trans;
 
         ComsumableTemp att_comsumab;

@@ -19,7 +19,7 @@ public class DecalPool : MonoBehaviour
 		
 		int index = GetDecal();
 		
-		if(index != (-1))
+		if(index != -1)
 		{
 			// Every decal is placed at defaultY, whatever height the caller passed.
 			position.y = defaultY;
@@ -42,7 +42,7 @@ public class DecalPool : MonoBehaviour
 			}
 		}
 		
-		return (-1);
+		return -1;
 	}
 	
 	public static DecalPool instance;

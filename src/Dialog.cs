@@ -56,7 +56,7 @@ public class Dialog : MenuModalDialog
 		// replace it.
 		if (isGenericDialog)
 		{
-			Dialog.instance = this;
+			instance = this;
 		}
 		base.Awake();
 	}

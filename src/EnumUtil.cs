@@ -21,7 +21,7 @@ public static class EnumUtil
     public static TEnum GetAnyValue<TEnum>()
     {
         Array values = Enum.GetValues(typeof(TEnum));
-        return (TEnum)values.GetValue((0));
+        return (TEnum)values.GetValue(0);
     }
 	
 	/// <summary>
@@ -32,9 +32,9 @@ public static class EnumUtil
 	{
         Array values = Enum.GetValues(typeof(TEnum));
         if(intVal >= 0 && values.Length > intVal)
-        	return (TEnum)values.GetValue((intVal));
+        	return (TEnum)values.GetValue(intVal);
         	
-        return (TEnum)values.GetValue((0));
+        return (TEnum)values.GetValue(0);
 	}
 
 }

@@ -123,7 +123,7 @@ public class QualitySet : MonoBehaviour {
         if (currentQuality == QualityVal.Low)
         {
             // go may be null here, in which case this line throws.
-            Renderer gorend = (Renderer) go.GetComponent<Renderer>();
+            Renderer gorend = go.GetComponent<Renderer>();
             if (gorend != null) 
             {
                 gorend.enabled = false;
@@ -270,7 +270,7 @@ public class QualitySet : MonoBehaviour {
         {
             if (DisableOnLow[i] != null)
             {
-                Renderer gorend = (Renderer) DisableOnLow[i].GetComponent<Renderer>();
+                Renderer gorend = DisableOnLow[i].GetComponent<Renderer>();
                 if (gorend != null)
                     gorend.enabled = false;
             }
@@ -295,7 +295,7 @@ public class QualitySet : MonoBehaviour {
         {
             if (DisableOnLow[i] != null)
             {
-                Renderer gorend = (Renderer) DisableOnLow[i].GetComponent<Renderer>();
+                Renderer gorend = DisableOnLow[i].GetComponent<Renderer>();
                 if (gorend != null)
                     gorend.enabled = true;
             }

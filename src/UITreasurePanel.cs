@@ -107,7 +107,7 @@ public class UITreasurePanel : MonoBehaviour {
         TreasBoxResualtObj.SetActive(true);
         OpenTreasBoxObj.SetActive(false);
         // One stamina is taken when the result is shown; the remaining count is not checked.
-        int tiliLeft = InventoryManager.instance.AddItemCount(InventoryManager.ComsumableType.Tili, -1, InventoryManager.TransactionType.Treasure);
+        InventoryManager.instance.AddItemCount(InventoryManager.ComsumableType.Tili, -1, InventoryManager.TransactionType.Treasure);
         
         // The item id is cast to a grenade type, so treasure items must be ids of that enum.
         InventoryManager.instance.AddItemCount((GrenadeManager.GrenadeType)item.ItemId, item.Nums, InventoryManager.TransactionType.Treasure);

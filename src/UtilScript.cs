@@ -117,7 +117,7 @@ public class UtilScript : MonoBehaviour
     public static float UnixTime(DateTime useTime)
     {
         System.DateTime epochDateTime = new System.DateTime(1970, 1, 1, 0, 0, 0, 0);
-        return (float)((TimeSpan)(useTime - epochDateTime)).TotalSeconds;
+        return (float)(useTime - epochDateTime).TotalSeconds;
     }
 
     public static void Log(string s)
@@ -328,8 +328,6 @@ public class UtilScript : MonoBehaviour
     /// </summary>
     public static string GetTimeformat(int time)
     {
-        string output = string.Empty;
-        output = (time / 60).ToString("00") + ":" + (time % 60).ToString("00");
-        return output;
+        return (time / 60).ToString("00") + ":" + (time % 60).ToString("00");
     }
 }
